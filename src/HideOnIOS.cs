@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class HideOnIOS : MonoBehaviour
+{
+	void Start()
+	{
+		Validate();
+	}
+
+	void OnEnable()
+	{
+		Validate();
+	}
+
+	void Validate()
+	{
+	}
+
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using WelbeVel;
+
+public class SocialManager : Singleton<SocialManager>
+{
+
+    public List<LeaderBoard> LeaderBoards;
+    public List<LeaderBoard> achievementBoard;
+
+
+    public string GetLeaderBoardID(string id)
+    {
+        return LeaderBoards.Find(item => item.Global_ID == id).GetID();
+    }
+
+    public string GetAchievementID(string id)
+    {
+        return achievementBoard.Find(item => item.Global_ID == id).GetID();
+    }
+
+    public string GetAchievementGlobalID(string id)
+    {
+        LeaderBoard board = achievementBoard.Find(item => item.Android_ID == id);
+        if (board != null)
+            return board.GetGlobalID();
+        else
+            return string.Empty;
+    }
+}
+
+
+[System.Serializable]
+public class LeaderBoard {
+    
+    public string Global_ID;
+    public string Android_ID;
+    public string iOS_ID;
+
+    public string GetID()
+    {
+        return Android_ID;
+    }
+
+    public string GetGlobalID()
+    {
+        return Global_ID;
+    }
+}
