@@ -2,7 +2,6 @@ using GooglePlayGames;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 using UnityEngine.UI;
 using WelbeVel.Menus;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeVel.AudioMngr;
 using WelbeVel.Menus;
 using System;
 using WelbeVel;

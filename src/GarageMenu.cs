@@ -226,7 +226,7 @@ public class GarageMenu : MonoBehaviour, IMenuActive
 
         if ((GameData.instance.totalmoney - item.softCost) >= 0)
         {
-            Menu menu = MenuManager.instance.OpenMenu(buyConfirm, false, true);
+            MenuManager.Menu menu = MenuManager.instance.OpenMenu(buyConfirm, false, true);
 
             MessageMenu messageMenu = menu.menu.GetComponent<MessageMenu>();
             messageMenu.message = "Do you want to spend $" + item.softCost;

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.Advertisements;
 using GooglePlayGames;
 using UnityEngine.SocialPlatforms;
-using GooglePlayGames.BasicApi;
 
 public class Initialization : MonoBehaviour {
 

@@ -52,7 +52,7 @@ public class LeaderboardMenu : ScrollMenu, IMenuActive, IMenuInActive
 
     private void ShowMessage(string message)
     {
-        Menu m = MenuManager.instance.OpenMenu(failToConnectMenu, false, true);
+        MenuManager.Menu m = MenuManager.instance.OpenMenu(failToConnectMenu, false, true);
         MessageMenu messageMenu = m.menu.GetComponent<MessageMenu>();
         messageMenu.message = message;
     }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using WelbeVel;
-using SplitView;
 using System;
 
 /// <summary>

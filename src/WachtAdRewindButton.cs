@@ -8,7 +8,7 @@ public class WachtAdRewindButton : MonoBehaviour ,IPointerClickHandler
 		
 		// Without a GameManager there is no run to rewind, so no ad is shown.
 		if(GameManager.instance!=null){
-            WelbeVel.VideoAdHandler.instance.ShowAdvertisement(()=>{
+            VideoAdHandler.instance.ShowAdvertisement(()=>{
                 // Menus close first, and the rewind starts 0.2 seconds of scaled time later.
                 MenuManager.instance.CloseAllMenus();
                 Invoke("StartRewind",0.2f);

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
 using UnityEngine.Events;
 

@@ -1,0 +1,58 @@
+// Stand-in for Unity's UnityEngine.Events.UnityEvent family: runtime listeners invoked over a copy of the list.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public class UnityEvent
+    {
+        [NonSerialized] private List<UnityAction> calls;
+
+        public void AddListener(UnityAction call) { (calls ??= new List<UnityAction>()).Add(call); }
+        public void RemoveListener(UnityAction call) { calls?.RemoveAll(c => c == call); }
+        public void RemoveAllListeners() { calls?.Clear(); }
+
+        public void Invoke()
+        {
+            if (calls == null) return;
+            foreach (var c in calls.ToArray()) c();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        [NonSerialized] private List<UnityAction<T0>> calls;
+
+        public void AddListener(UnityAction<T0> call) { (calls ??= new List<UnityAction<T0>>()).Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { calls?.RemoveAll(c => c == call); }
+        public void RemoveAllListeners() { calls?.Clear(); }
+
+        public void Invoke(T0 arg0)
+        {
+            if (calls == null) return;
+            foreach (var c in calls.ToArray()) c(arg0);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1>
+    {
+        [NonSerialized] private List<UnityAction<T0, T1>> calls;
+
+        public void AddListener(UnityAction<T0, T1> call) { (calls ??= new List<UnityAction<T0, T1>>()).Add(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { calls?.RemoveAll(c => c == call); }
+        public void RemoveAllListeners() { calls?.Clear(); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            if (calls == null) return;
+            foreach (var c in calls.ToArray()) c(arg0, arg1);
+        }
+    }
+}
