@@ -150,6 +150,14 @@ namespace DG.Tweening
         static TweenManager()
         {
             EngineHost.LateTick += Update;
+            EngineHost.Resetting += () =>
+            {
+                foreach (Tween t in active)
+                {
+                    t.alive = false;
+                }
+                active.Clear();
+            };
         }
 
         public static T Add<T>(T tween, UnityEngine.Object target, float duration, Action begin, Action<float> apply) where T : Tween

@@ -205,13 +205,3 @@ namespace GooglePlayGames
         internal PlayGamesAchievement Copy() => (PlayGamesAchievement)MemberwiseClone();
     }
 }
-
-namespace GooglePlayGames.BasicApi
-{
-    // Only here so that `using GooglePlayGames.BasicApi;` resolves; the game calls nothing of it.
-    public enum DataSource
-    {
-        ReadCacheOrNetwork,
-        ReadNetworkOnly
-    }
-}

@@ -50,11 +50,3 @@ namespace UnityEngine.SocialPlatforms
         void ShowAchievementsUI();
     }
 }
-
-namespace UnityEngine.SocialPlatforms.GameCenter
-{
-    // Only here so that `using UnityEngine.SocialPlatforms.GameCenter;` resolves; the game calls nothing of it.
-    public static class GameCenterPlatform
-    {
-    }
-}

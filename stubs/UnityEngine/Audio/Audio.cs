@@ -57,16 +57,7 @@ namespace UnityEngine
             source.clip = clip;
             source.volume = volume;
             source.Play();
-            float end = Time.time + clip.length;
-            System.Action tick = null;
-            tick = () =>
-            {
-                if (go == null) { EngineHost.LateTick -= tick; return; }
-                if (Time.time < end) return;
-                EngineHost.LateTick -= tick;
-                Object.Destroy(go);
-            };
-            EngineHost.LateTick += tick;
+            Destroy(go, clip.length);
         }
     }
 }
