@@ -41,6 +41,7 @@ namespace Example
             game.missionFailedSounds = B.Clip("mission failed");
             game.goatWarning = B.Image("GoatWarning", canvas.transform, "goat warning", 640, 600, false).gameObject;
             game.rockSlide = B.Image("RockSlideWarning", canvas.transform, "rock warning", 640, 600, false).gameObject;
+            Course.Build();
         }
 
         static void Hud(GameHud hud, GameObject canvas)

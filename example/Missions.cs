@@ -35,31 +35,6 @@ namespace Example
             });
         }
 
-        static Mission BusMission()
-        {
-            Mission mission = MissionPrefab("Bus", 150, 100, 800, parent =>
-            {
-                var board = Spot<BusStop>(parent, "BusStop1", new Vector3(0, 0, 40), new Vector3(3.6f, 3, 12), 4f);
-                board.enterBus = true;
-                board.AiSpawn = Build.Node("WaitingArea", board.transform, new Vector3(6, 0, 1)).Add<AISpawn>();
-                board.AiSpawn.total = 5;
-                board.AiSpawn.size = new Vector2(2, 6);
-                board.AiSpawn.transform.localRotation = Quaternion.Euler(0, -90, 0);
-                var leave = Spot<BusStop>(parent, "BusStop2", new Vector3(0, 0, 100), new Vector3(3.6f, 3, 12), 4f);
-                leave.AiSpawn = Build.Node("ArrivalArea", leave.transform, new Vector3(6, 0, 1)).Add<AISpawn>();
-                leave.AiSpawn.total = 0;
-                leave.AiSpawn.size = new Vector2(2, 6);
-                return new ParkSpot[] { board, leave };
-            });
-            mission.PassengersReward = 50;
-            return mission;
-        }
-
-        static Mission TruckMission()
-        {
-            return MissionPrefab("Truck", 120, 80, 900, parent => new[] { Spot<ParkSpot>(parent, "TrailerSpot", new Vector3(0, 0, 40), new Vector3(3.6f, 3, 9), 3f) });
-        }
-
         static T Spot<T>(Transform parent, string name, Vector3 position, Vector3 size, float hitBoxAt) where T : ParkSpot
         {
             GameObject go = Build.Node(name, parent, position);
