@@ -39,6 +39,7 @@ public class MissionSelectMenu : MonoBehaviour, IMenuActive
     {
         // set level manager
         LevelManager levelManager = LevelManager.instance;
+        levelManager.difficulty = difficulty;
 
         // mission counter
         int missionCount = 1;

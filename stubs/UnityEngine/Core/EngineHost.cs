@@ -173,6 +173,7 @@ namespace UnityEngine
         public static void Reset()
         {
             Guard(Resetting);
+            Resources.s_Prefabs.Clear();
             EngineRuntime.Clear();
             s_Scenes.Clear();
             s_Deferred.Clear();
