@@ -95,6 +95,7 @@ namespace Example
             }
             var money = B.Button("FreeMoney", page.transform, "Free $500", 1100, 200).gameObject.Add<WachtAdForMoneyButton>();
             money.AddMoneyMessage = MessagePage;
+            money.disableTime = 30;
             B.Button("FreeRewind", page.transform, "Free rewind", 1100, 140).gameObject.Add<GetFreeCointButton>();
             B.Button("RestoreCloud", page.transform, "Restore", 180, 200).gameObject.Add<RestorePurchases>();
             return page;
