@@ -53,6 +53,7 @@ public class GameHud : MonoBehaviour
         currentCar = GameManager.instance.currentCar.GetComponent<CarPlayer>();
         currentCar.healthChanged = SetHealth;
         health.SetMaxValue(currentCar.maxHealth);
+        SetHealth(currentCar.health);
         health.gameObject.SetActive(true);
         pause.gameObject.SetActive(true);
         countDown.gameObject.SetActive(true);

@@ -15,7 +15,7 @@ public class MissionFailedMenu : MonoBehaviour, IMenuActive
         AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.Lose, 1, false);
         objectives.SetObjectives();
 
-        if(GameData.instance.totalCoins - 1 >= 0)
+        if(GameData.instance.totalCoins - 1 < 0)
         {
             rewind.gameObject.SetActive(false);
             watchAdrewind.gameObject.SetActive(true);

@@ -789,11 +789,15 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject go in LiveObjects)
+            // Passes again for objects made while tearing down (a singleton fetched in OnDisable), or they outlive the reset.
+            for (int pass = 0; pass < 3; pass++)
             {
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+                foreach (GameObject go in LiveObjects)
                 {
-                    DestroyNow(go);
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+                    {
+                        DestroyNow(go);
+                    }
                 }
             }
             s_Objects.Clear();
