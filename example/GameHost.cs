@@ -108,12 +108,9 @@ namespace Example
             if (target != null)
             {
                 var data = new PointerEventData { position = ReferenceEquals(target, pressed) ? pointer : ScreenPoint(target) };
-                foreach (T handler in target.GetComponents<T>())
+                // As the engine's event system: the enabled handlers are picked before any runs (one may close the menu).
+                foreach (T handler in target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList())
                 {
-                    if (handler is Behaviour b && !b.isActiveAndEnabled)
-                    {
-                        continue;
-                    }
                     call(handler, data);
                 }
             }

@@ -6,14 +6,15 @@ namespace Example
 {
     public static partial class MainMenuScene
     {
-        static GameObject Settings(Transform canvas)
+        /// <summary>The settings page; public so that a game scene's pause menu can show it too (the controls switch then acts live).</summary>
+        public static GameObject Settings(Transform canvas)
         {
             var page = B.Page("Settings", canvas);
             var settings = page.Add<Settings>();
             settings.music = B.Slider("MusicVolume", page.transform, 0, 1, false, 640, 500);
             settings.sound = B.Slider("SoundVolume", page.transform, 0, 1, false, 640, 440);
             settings.controls = B.Ui("Controls", page.transform, 640, 380).Add<SwichButton>();
-            settings.controls.objects = new[] { B.Image("ControlsLeft", settings.controls.transform, "left").gameObject, B.Image("ControlsRight", settings.controls.transform, "right").gameObject };
+            settings.controls.objects = new[] { B.Label("ControlsLeft", settings.controls.transform, "Wheel left", 640, 380).gameObject, B.Label("ControlsRight", settings.controls.transform, "Wheel right", 640, 380).gameObject };
             settings.vibration = B.Ui("Vibration", page.transform, 640, 320).Add<Toggle>();
             Back(page.transform);
             return page;
@@ -37,11 +38,11 @@ namespace Example
                 row.claimButtonActive = B.Button("Claim", go.transform, "Claim", 900, 0);
                 row.claimButtonInActive = B.Button("Claimed", go.transform, "Claim", 900, 0);
                 row.claimButtonInActive.interactable = false;
-                row.fBookButton = B.Button("Share", go.transform, "Share", 800, 0);
+                row.fBookButton = B.Button("Share", go.transform, "Share", 800, 0, false);
                 row.achievementName = B.Label("Name", go.transform, "", 100, 0);
                 row.description = B.Label("Description", go.transform, "", 300, 0);
                 row.reward = B.Label("Reward", go.transform, "", 600, 0);
-                row.completed = B.Image("Completed", go.transform, "completed", 700, 0);
+                row.completed = B.Image("Completed", go.transform, "completed", 700, 0, false);
                 row.stars = B.Images("Star", go.transform, 3);
             }).GetComponent<AchievementRow>();
             Back(page.transform);

@@ -246,5 +246,7 @@ public class CarPlayer : MonoBehaviour {
         vibrateTime += Time.deltaTime;
         
         if(vibrateTime < vibrateDuration && !disableDamage) Handheld.Vibrate();
+
+        AchievementsManager.instance.DrivenDistance = carRigidbody.velocity.magnitude * Time.deltaTime; // the setter adds
     }
 }

@@ -131,6 +131,7 @@ public class LeaderboardMenu : ScrollMenu, IMenuActive, IMenuInActive
 
     void ShowScores(ILeaderboard highScore, IUserProfile[] users)
     {
+        SetRowsActive<LeaderboardRow>(ref rows, false); // rows left from another board
         if (loadingIcon != null)
         {
             loadingIcon.gameObject.SetActive(false);

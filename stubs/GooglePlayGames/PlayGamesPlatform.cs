@@ -1,4 +1,4 @@
-// Stand-in for Google Play Games' PlayGamesPlatform: one in-memory platform for the run (local player, boards, achievements).
+// Stand-in for Google Play Games' PlayGamesPlatform: an in-memory platform for the run, one account per cloud folder (local player, boards, achievements).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +8,8 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        private static PlayGamesPlatform s_Instance;
+        // One account per cloud folder (GAME_CLOUD_DIR), as the player's online account: a new player starts with no progress, a restart keeps it.
+        private static readonly Dictionary<string, PlayGamesPlatform> s_Accounts = new Dictionary<string, PlayGamesPlatform>();
         private readonly PlayGamesLocalUser m_User = new PlayGamesLocalUser();
         private readonly Dictionary<string, Dictionary<string, long>> m_Boards = new Dictionary<string, Dictionary<string, long>>();
         private readonly List<PlayGamesAchievement> m_Achievements = new List<PlayGamesAchievement>();
@@ -18,7 +19,18 @@ namespace GooglePlayGames
             EngineHost.Resetting += () => m_User.authenticated = false;
         }
 
-        public static PlayGamesPlatform Instance => s_Instance ?? (s_Instance = new PlayGamesPlatform());
+        public static PlayGamesPlatform Instance
+        {
+            get
+            {
+                string account = Environment.GetEnvironmentVariable("GAME_CLOUD_DIR") ?? string.Empty;
+                if (!s_Accounts.TryGetValue(account, out PlayGamesPlatform platform))
+                {
+                    s_Accounts[account] = platform = new PlayGamesPlatform();
+                }
+                return platform;
+            }
+        }
 
         public ILocalUser localUser => m_User;
 

@@ -796,6 +796,8 @@ namespace UnityEngine
                     DestroyNow(go);
                 }
             }
+            // Objects made during that teardown (a singleton asked for in OnDisable) must not outlive the reset.
+            LiveObjects.ForEach(MarkDestroyed);
             s_Objects.Clear();
             s_Built.Clear();
             s_PendingDestroy.Clear();
