@@ -8,7 +8,7 @@ namespace Example
     /// <summary>Scene 2, ParkingGame: GameManager, the HUD, the clock, the camera and the pause, failed and completed menus.</summary>
     public static class GameScene
     {
-        public const int PausePage = 0, FailedPage = 1, CompletedPage = 2, MessagePage = 3;
+        public const int PausePage = 0, FailedPage = 1, CompletedPage = 2, MessagePage = 3, SettingsPage = 4;
 
         public static void Build()
         {
@@ -30,6 +30,7 @@ namespace Example
                 B.Menu("Mission Failed", Failed(canvas.transform), 0),
                 B.Menu("Mission Completed", Completed(canvas.transform), 0),
                 B.Menu("Message", Message(canvas.transform), 1),
+                B.Menu("Settings", MainMenuScene.Settings(canvas.transform), 0),
             };
 
             var game = new GameObject("GameManager").Add<GameManager>();
@@ -157,6 +158,7 @@ namespace Example
             var page = B.Page("Pause", canvas);
             page.Add<PouseMenu>().objectives = Objectives(page);
             B.MenuButton("Resume", page.transform, "Resume", MenuButton.ButtonType.CloseCurrentMenu, 0, 640, 250).hotkey = KeyCode.Escape;
+            B.MenuButton("PauseSettings", page.transform, "Settings", MenuButton.ButtonType.OpenMenu, SettingsPage, 640, 320);
             GameButton(page.transform, "PauseReplay", "Replay", GameMenuButtons.ButtonType.Replay, 500);
             GameButton(page.transform, "PauseMainMenu", "Main menu", GameMenuButtons.ButtonType.MainMenu, 780);
             return page;

@@ -19,7 +19,7 @@ namespace Example
             ("gear", AchievementsManager.AchievementsType.SwitchGear, "Gear Head", "Switch gear 10 times", 200, 10),
             ("damage", AchievementsManager.AchievementsType.TakeDamage, "Bumper Cars", "Take 5 hits", 100, 5),
             ("rewind", AchievementsManager.AchievementsType.RewindTime, "Time Traveller", "Rewind once", 300, 1),
-            ("level", AchievementsManager.AchievementsType.CompleteLevel, "Level Up", "Finish the missions", 500, 2),
+            ("level", AchievementsManager.AchievementsType.CompleteLevel, "Level Up", "Finish the missions", 500, 1),
             ("distance", AchievementsManager.AchievementsType.DriveDistance, "Road Trip", "Drive 500 m", 500, 500),
             ("minutes", AchievementsManager.AchievementsType.PlayMinutes, "Regular", "Play 10 minutes", 300, 10),
             ("buycar", AchievementsManager.AchievementsType.BuyACar, "Collector", "Buy a car", 500, 1),
