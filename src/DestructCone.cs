@@ -26,7 +26,7 @@ public class DestructCone : Destructible
     {
         base.OnCollisionEnter(coll);
 
-        if (coll.gameObject.tag == "Car_Coll" && !destroyed)
+        if (coll.gameObject.tag == "Car_Coll")
         {
             warningIcon.DOKill();
 

@@ -28,7 +28,7 @@ public class RockSlide : MonoBehaviour
     IEnumerator ShowRockSlideWarning()
     {
         GameManager.instance.rockSlide.SetActive(true);
-        yield return new WaitForSeconds(5);
+        yield return new WaitForSeconds(warningTime);
         GameManager.instance.rockSlide.SetActive(false);
     }
 }
