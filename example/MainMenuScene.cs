@@ -34,7 +34,7 @@ namespace Example
                 B.Menu("Settings", Settings(canvas.transform), 1, bar),
                 B.Menu("Achievements", Achievements(canvas.transform), 1, bar),
                 B.Menu("Leaderboard", Leaderboard(canvas.transform), 1, bar),
-                B.Menu("Message", Message(canvas.transform, "Message", MessageType.Default, "OK"), 1, bar),
+                B.Menu("Message", Message(canvas.transform, "Message", MessageType.Default, "OK", "Cancel"), 1, bar),
                 B.Menu("Rate", Message(canvas.transform, "Rate", MessageType.RateMe, "Rate", "Later"), 1, bar),
                 B.Menu("Question", Message(canvas.transform, "Question", MessageType.YESNO, "Yes", "No"), 1, bar),
                 B.Menu("Buy Car", Message(canvas.transform, "BuyCarQuestion", MessageType.Default, "Buy", "Cancel"), 1, bar),
@@ -50,6 +50,8 @@ namespace Example
             new GameObject("MenuMusic").Add<MenuMusic>().menuSound = B.Clip("menu music", 60);
             new GameObject("RateMe").Add<RateMe>().maxCount = 4;
             new GameObject("CloudRestore").Add<iCloudGetDataBack>();
+            var cloudTest = B.Button("CloudTest", canvas.transform, "Cloud test", 1200, 640);
+            cloudTest.onClick.AddListener(cloudTest.gameObject.Add<TestScript>().Load);
         }
 
         static GameObject TopBar(Transform canvas, out GameObject coinCounter)

@@ -1,4 +1,4 @@
-// Stand-in for the iOS Native iCloud/GameKit saves (iCloudManager, ISN_GameSaves, GK_*): files under GAME_CLOUD_DIR (default ./cloud).
+// Stand-in for the iOS Native iCloud/GameKit saves (iCloudManager, ISN_GameSaves, GK_*): files under GAME_CLOUD_DIR (default ./cloud); a saved game's data arrives a frame later.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -138,7 +138,7 @@ public class GK_SavedGame
     public void LoadData()
     {
         Data = ISN_GameSaves.Read(m_Path);
-        ActionDataLoaded?.Invoke(new GK_SaveDataLoaded(this));
+        EngineHost.Defer(() => ActionDataLoaded?.Invoke(new GK_SaveDataLoaded(this)));
     }
 }
 

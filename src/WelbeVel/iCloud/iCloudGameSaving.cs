@@ -52,9 +52,6 @@ namespace WelbeVel.iCloud
         {
             ISN_GameSaves.ActionSavesFetched -= instance.OnCloudDataReceivedAction;
 
-            if (data.SavedGames.Count == 0)
-            { return; }
-
             GK_SavedGame gamesave = data.SavedGames.Find(a => a.Name == "GameSaveData");
             if (gamesave != null)
             {
@@ -91,7 +88,7 @@ namespace WelbeVel.iCloud
             {
                 MergeDictionary(instance.localdata, instance.remoteData);
                 ISN_GameSaves.ActionGameSaved += instance.HandleActionGameSaved;
-                ISN_GameSaves.Instance.SaveGame(ObjectToByteArray(instance.localdata), "GameSaveData");
+                ISN_GameSaves.Instance.SaveGame(ObjectToByteArray(instance.remoteData), "GameSaveData");
             }
             else
             {

@@ -789,11 +789,15 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject go in LiveObjects)
+            // Again for objects made while others are torn down (a singleton asked for in OnDisable).
+            for (int pass = 0; pass < 4 && s_Objects.Count > 0; pass++)
             {
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+                foreach (GameObject go in LiveObjects)
                 {
-                    DestroyNow(go);
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+                    {
+                        DestroyNow(go);
+                    }
                 }
             }
             s_Objects.Clear();
