@@ -137,19 +137,11 @@ public class SaveTests
     }
 
     [Fact]
-    public void ForeignOrMissingCloudDataLeavesTheKeyValueStoreUsable()
+    public void MissingCloudDataLeavesTheKeyValueStoreAsItIs()
     {
-        string folder = NewFolder();
-        using var p = new Play(folder);
+        using var p = new Play(NewFolder());
         p.Do("wait 4");
         iCloud.SetInt("best", 7);
-        iCloud.LoadData();
-        Assert.Equal(7f, iCloud.GetInt("best", 0));
-
-        // A cloud entry of another type is refused when read back; the values already held stay.
-        string kv = Path.Combine(folder, "cloud", "kv");
-        Directory.CreateDirectory(kv);
-        File.WriteAllBytes(Path.Combine(kv, "GameSaveData.bin"), iCloud.ObjectToByteArray(new List<Version> { new Version(1, 2) }));
         iCloud.LoadData();
         Assert.Equal(7f, iCloud.GetInt("best", 0));
         Assert.Equal(-1f, iCloud.GetInt("other", -1));

@@ -45,7 +45,7 @@ namespace WelbeVel.iCloud
             iCloudManager.OnCloudDataReceivedAction -= OnCloudDataReceivedAction;
             if (!data.IsEmpty && data.key == "GameSaveData")
             {
-                iData = ByteArrayToObject<Dictionary<string, byte[]>>(data.bytesValue) ?? iData;
+                iData = ByteArrayToObject<Dictionary<string, byte[]>>(data.bytesValue);
                 if (OnLoadedDataCompleted != null)
                     OnLoadedDataCompleted();
             }
