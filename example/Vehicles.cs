@@ -126,7 +126,8 @@ namespace Example
                 p.audioSource = go.Add<AudioSource>();
                 p.helloSound = Build.Clip("hello");
                 p.GoodByeSound = Build.Clip("goodbye");
-                p.emotionIcon = Build.Node("Emotion", go.transform, new Vector3(0, 2.2f, 0)).Add<SpriteRenderer>();
+                // The icon jumps back to its local origin (Passengers.PlayEmotionEffect), so it sits at a head node's origin.
+                p.emotionIcon = Build.Node("Emotion", Build.Node("Head", go.transform, new Vector3(0, 2.2f, 0)).transform).Add<SpriteRenderer>();
                 p.happyIcon = Build.Sprite("happy");
                 p.shockedIcon = Build.Sprite("shocked");
                 p.angryIcon = Build.Sprite("angry");

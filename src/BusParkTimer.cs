@@ -70,6 +70,7 @@ public class BusParkTimer : ParkTimer
                 break;
 
             case BusPlayer.BusState.UnloadPassengers:
+                count = count == 0 ? busPlayer.TotalPassengersInBus() : count;
                 fillAmount = (busPlayer.TotalPassengersInBus() - 1f) / count;
                 fillAmount = 1 - fillAmount;
                 spritesIndex = Mathf.RoundToInt(fillAmount * (timeSprites.Length - 2));

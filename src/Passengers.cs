@@ -328,6 +328,8 @@ public class Passengers : MonoBehaviour {
 	public void ResetPassenger()
 	{
 		exitDelay = 0;
+		OnEnterCar = null;
+		OnExitCar = null;
 		moveToTransform = null;
 		destination = null;
 		path.Clear ();

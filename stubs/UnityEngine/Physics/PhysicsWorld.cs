@@ -62,6 +62,7 @@ namespace UnityEngine
                 {
                     Box B = boxes[j];
                     if (ReferenceEquals(A.rb, B.rb)) continue; // neither has a body, or both are parts of one
+                    if (Jointed(joints, A.rb, B.rb) || Jointed(joints, B.rb, A.rb)) continue; // as the engine's enableCollision = false
                     float rr = A.r + B.r;
                     if ((B.c - A.c).sqrMagnitude > rr * rr || !Overlap(A, B)) continue;
                     var pair = new Pair(A.col, B.col);
@@ -84,6 +85,15 @@ namespace UnityEngine
             {
                 if (m.go && m.go.activeInHierarchy) EngineRuntime.SendToObject(m.go, m.msg, m.arg);
             }
+        }
+
+        private static bool Jointed(List<HingeJoint> joints, Rigidbody a, Rigidbody b)
+        {
+            foreach (HingeJoint joint in joints)
+            {
+                if (a && ReferenceEquals(joint.connectedBody, a) && ReferenceEquals(joint.GetComponent<Rigidbody>(), b)) return true;
+            }
+            return false;
         }
 
         private static bool Alive(Collider c)
