@@ -167,6 +167,7 @@ public class BusPlayer : CarPlayer
                 continue;
             }
 
+            p.OnEnterCar -= OnPassengerEnterBus;
             p.OnEnterCar += OnPassengerEnterBus;
 
             Vector3 position = p.transform.position;

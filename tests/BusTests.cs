@@ -16,6 +16,8 @@ public class BusTests
         LevelManager.instance.levelRecordsEasy[1].unlocked = true;
         LevelManager.instance.levelRecordsEasy[1].missionRecord.ForEach(m => m.interactable = true);
         setup?.Invoke();
+        // Seeded so runs repeat; with this seed the passenger left without a seat at first gets one after the re-park.
+        UnityEngine.Random.InitState(2);
         p.Do("click PlayEasy", "wait 1", "click " + mission, "wait 7");
         Assert.Equal(GameManager.GameState.GameInProgress, GameManager.instance.state.currentState);
         return p;
@@ -58,9 +60,8 @@ public class BusTests
         Assert.Equal(BusPlayer.DoorType.Closed, bus.doors[0].doorState);
         Assert.Equal(BusPlayer.BusState.CancelLoadPassengers, bus.busState);
         Assert.Equal(4 - inside, bus.AvailableSeats());
-        p.Do("wait 3");
-        Assert.All(waiting.GetPassengers(), w => Assert.Equal(Passengers.State.Waiting, w.state.currentState));
         Assert.Equal(5 - inside, waiting.GetPassengers().Count);
+        Until(p, () => waiting.GetPassengers().All(w => w.state.currentState == Passengers.State.Waiting));
 
         Drive(p, 1, 0.5f, 0.5f);
         p.Do("slide GearSlider 0");
@@ -68,9 +69,8 @@ public class BusTests
         Passengers left = Assert.Single(waiting.GetPassengers());
         Assert.Null(left.currentCar);
         Assert.Equal(1000, Current.reward);
-        Until(p, () => Current.currentParkSpotIndex == 1);
         Passengers[] seated = bus.passengerSeats.Select(s => s.passenger).ToArray();
-        Assert.All(seated, s => Assert.Equal(Passengers.State.Sitting, s.state.currentState));
+        Until(p, () => seated.All(s => s.state.currentState == Passengers.State.Sitting) && Current.currentParkSpotIndex == 1);
 
         // Overshooting the second stop into its bollard: the seated passengers are shocked and scream.
         Drive(p, 3, 5.7f, 1.5f);
