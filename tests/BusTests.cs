@@ -133,7 +133,7 @@ public class BusTests
         Assert.Equal(5, truck.health);
         Assert.Equal(truck.transform.position.z - 7, trailer.transform.position.z, 2);
 
-        p.Do("wait 120", "click WatchAdRewind", "wait 0.5");
+        p.Do("wait 120", "click Rewind", "wait 0.5");
         Assert.Equal(GameManager.GameState.GameRewind, GameManager.instance.state.currentState);
         Assert.True(body.isKinematic);
         p.Do("wait 2");
