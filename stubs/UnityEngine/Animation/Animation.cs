@@ -95,15 +95,12 @@ namespace UnityEngine
         [System.NonSerialized] private readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out var v) ? v : 0; }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
 
         public int GetLayerIndex(string layerName) { return System.Array.IndexOf(layerNames, layerName); }
         public void SetLayerWeight(int layerIndex, float weight) { weights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return weights.TryGetValue(layerIndex, out var v) ? v : (layerIndex == 0 ? 1f : 0f); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { currentStateName = stateName; }
     }

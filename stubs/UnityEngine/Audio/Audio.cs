@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public void Play() { playing = true; }
         public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
         public void Stop() { playing = false; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)

@@ -71,8 +71,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { EngineRuntime.StopCoroutine(routine); }
 
-        public void StopAllCoroutines() { EngineRuntime.StopCoroutines(this); }
-
         public void Invoke(string methodName, float time) { EngineRuntime.AddInvoke(this, methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineRuntime.AddInvoke(this, methodName, time, repeatRate); }

@@ -70,20 +70,5 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
-        public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Data.ints.Remove(key);
-            Data.floats.Remove(key);
-            Data.strings.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            s_Store = new Store();
-            Save();
-        }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction> calls;
 
         public void AddListener(UnityAction call) { (calls ??= new List<UnityAction>()).Add(call); }
-        public void RemoveListener(UnityAction call) { calls?.RemoveAll(c => c == call); }
         public void RemoveAllListeners() { calls?.Clear(); }
 
         public void Invoke()
@@ -30,7 +29,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0>> calls;
 
         public void AddListener(UnityAction<T0> call) { (calls ??= new List<UnityAction<T0>>()).Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls?.RemoveAll(c => c == call); }
         public void RemoveAllListeners() { calls?.Clear(); }
 
         public void Invoke(T0 arg0)
@@ -46,7 +44,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0, T1>> calls;
 
         public void AddListener(UnityAction<T0, T1> call) { (calls ??= new List<UnityAction<T0, T1>>()).Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { calls?.RemoveAll(c => c == call); }
         public void RemoveAllListeners() { calls?.Clear(); }
 
         public void Invoke(T0 arg0, T1 arg1)

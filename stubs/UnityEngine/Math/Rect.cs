@@ -24,8 +24,6 @@ namespace UnityEngine
         {
         }
 
-        public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
         public Vector2 position
         {
             get => new Vector2(x, y);

@@ -25,11 +25,6 @@ namespace UnityEngine
             m_Sleeping = true;
         }
 
-        public void WakeUp()
-        {
-            m_Sleeping = false;
-        }
-
         public bool IsSleeping()
         {
             return m_Sleeping;

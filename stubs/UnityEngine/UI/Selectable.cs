@@ -35,8 +35,6 @@ namespace UnityEngine.UI
 
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
 
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
-
         private void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
