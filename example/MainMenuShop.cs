@@ -49,27 +49,27 @@ namespace Example
             return page;
         }
 
+        static T Product<T>(Transform page, string name, int index, float x) where T : vg_IAPProductButton
+        {
+            var product = B.Image(name, page, name, x, 400).gameObject.Add<T>();
+            product.IAPProductIndex = index;
+            product.readableNameText = B.Label(name + "Name", product.transform, "", x, 480);
+            product.priceText = B.Label(name + "Price", product.transform, "", x, 360);
+            return product;
+        }
+
         static GameObject Shop(Transform canvas)
         {
             var page = B.Page("Shop", canvas);
-            var money = B.Image("MoneyPack", page.transform, "money pack", 400, 400).gameObject.Add<IAPMoneyProductButton>();
-            money.IAPProductIndex = 0;
+            var money = Product<IAPMoneyProductButton>(page.transform, "MoneyPack", 0, 400);
             money.productPurchaseMessage = Purchased;
             money.money = 5000;
             money.moneyText = B.Label("MoneyPackAmount", money.transform, "", 400, 440);
-            money.readableNameText = B.Label("MoneyPackName", money.transform, "", 400, 480);
-            money.priceText = B.Label("MoneyPackPrice", money.transform, "", 400, 360);
-            var coins = B.Image("RewindPack", page.transform, "rewind pack", 640, 400).gameObject.Add<IAPCoinsProductButton>();
-            coins.IAPProductIndex = 1;
+            var coins = Product<IAPCoinsProductButton>(page.transform, "RewindPack", 1, 640);
             coins.productPurchaseMessage = Purchased;
             coins.coins = 10;
             coins.coinsText = B.Label("RewindPackAmount", coins.transform, "", 640, 440);
-            coins.readableNameText = B.Label("RewindPackName", coins.transform, "", 640, 480);
-            coins.priceText = B.Label("RewindPackPrice", coins.transform, "", 640, 360);
-            var noAds = B.Image("NoAdsPack", page.transform, "no ads", 880, 400).gameObject.Add<vg_IAPProductButton>();
-            noAds.IAPProductIndex = 2;
-            noAds.readableNameText = B.Label("NoAdsPackName", noAds.transform, "", 880, 480);
-            noAds.priceText = B.Label("NoAdsPackPrice", noAds.transform, "", 880, 360);
+            Product<vg_IAPProductButton>(page.transform, "NoAdsPack", 2, 880);
             B.Button("RestorePurchases", page.transform, "Restore purchases", 640, 200).onClick.AddListener(() => vg_IAPManagers.instance.RestorePurchases());
             Back(page.transform);
             return page;
