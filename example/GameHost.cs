@@ -101,10 +101,20 @@ namespace Example
 
         static Vector2 ScreenPoint(GameObject go) { return go.transform.position; }
 
-        void Send<T>(string path, Action<T, PointerEventData> call, bool step = true)
+        /// <summary>The object that takes touch T for the object at path: itself or its nearest parent with a handler.</summary>
+        GameObject Target<T>(string path)
         {
             GameObject go = Find(path);
             GameObject target = go == null ? null : Handler<T>(go);
+            if (go != null && target == null)
+            {
+                Console.WriteLine(path + " does not take that touch");
+            }
+            return target;
+        }
+
+        void Send<T>(GameObject target, Action<T, PointerEventData> call, bool step = true)
+        {
             if (target != null)
             {
                 var data = new PointerEventData { position = ReferenceEquals(target, pressed) ? pointer : ScreenPoint(target) };
@@ -114,37 +124,31 @@ namespace Example
                     call(handler, data);
                 }
             }
-            else if (go != null)
-            {
-                Console.WriteLine(path + " does not take that touch");
-            }
             if (step)
             {
                 EngineHost.Step();
             }
         }
 
-        public void Click(string path) { Send<IPointerClickHandler>(path, (h, e) => h.OnPointerClick(e)); }
+        public void Click(string path) { Send<IPointerClickHandler>(Target<IPointerClickHandler>(path), (h, e) => h.OnPointerClick(e)); }
 
         public void Down(string path)
         {
-            GameObject go = Find(path);
-            pressed = go == null ? null : Handler<IPointerDownHandler>(go);
+            pressed = Target<IPointerDownHandler>(path);
             pointer = pressed == null ? Vector2.zero : ScreenPoint(pressed);
-            Send<IPointerDownHandler>(path, (h, e) => h.OnPointerDown(e));
+            Send<IPointerDownHandler>(pressed, (h, e) => h.OnPointerDown(e));
         }
 
         public void Up(string path)
         {
-            Send<IPointerUpHandler>(path, (h, e) => h.OnPointerUp(e));
+            Send<IPointerUpHandler>(Target<IPointerUpHandler>(path), (h, e) => h.OnPointerUp(e));
             pressed = null;
         }
 
         /// <summary>Presses the object at its top edge (unless already held), moves the pointer by dx, dy in five steps and keeps holding.</summary>
         public void Drag(string path, float dx, float dy)
         {
-            GameObject go = Find(path);
-            GameObject target = go == null ? null : Handler<IDragHandler>(go);
+            GameObject target = Target<IDragHandler>(path);
             if (target == null)
             {
                 return;
@@ -154,10 +158,7 @@ namespace Example
                 pressed = target;
                 var rt = target.GetComponent<RectTransform>();
                 pointer = ScreenPoint(target) + new Vector2(0, rt == null ? 0 : rt.sizeDelta.y / 2);
-                foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>())
-                {
-                    h.OnPointerDown(new PointerEventData { position = pointer, pressPosition = pointer });
-                }
+                Send<IPointerDownHandler>(target, (h, e) => h.OnPointerDown(e), false);
             }
             var delta = new Vector2(dx / 5, dy / 5);
             for (int i = 0; i < 5; i++)

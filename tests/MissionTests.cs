@@ -19,7 +19,6 @@ public class MissionTests
 
     static CarPlayer Car { get { return GameManager.instance.currentCar; } }
 
-    static string Text(Play p, string path) { return p.Get<Text>(path).text; }
 
     static Color SpotColor(int i) { return GameManager.instance.currentMissions.parkSpot[i].meshRenderer[0].sharedMaterial.GetColor("_Color"); }
 
@@ -70,10 +69,10 @@ public class MissionTests
         p.Do("slide GearSlider 0", "wait 2");
         Assert.True(GameHud.instance.parkTimer.isCounting);
         p.Do("wait 6");
-        Assert.Equal("1 / 1", Text(p, "Objectives"));
-        Assert.Equal(Text(p, "YourTime"), Text(p, "BestTime"));
+        Assert.Equal("1 / 1", p.Text("Objectives"));
+        Assert.Equal(p.Text("YourTime"), p.Text("BestTime"));
         Assert.NotNull(p.Find("Star3"));
-        Assert.Equal("500", Text(p, "Reward"));
+        Assert.Equal("500", p.Text("Reward"));
         Assert.Equal(money + 500, GameData.instance.totalmoney);
         LevelManager.LevelRecord level = LevelManager.instance.levelRecordsEasy[0];
         Assert.Equal(3, level.missionRecord[0].starsScore);
@@ -81,24 +80,24 @@ public class MissionTests
         Assert.False(LevelManager.instance.levelRecordsEasy[1].unlocked);
 
         p.Do("click NextLevel", "wait 8");
-        Assert.Equal("0 / 2", Text(p, "Objectives"));
+        Assert.Equal("0 / 2", p.Text("Objectives"));
         p.Do(DriveToSpot);
         p.Do("slide GearSlider 0", "wait 5");
-        Assert.Equal("1 / 2", Text(p, "Objectives"));
+        Assert.Equal("1 / 2", p.Text("Objectives"));
         Assert.True(GameManager.instance.currentMissions.parkSpot[1].gameObject.activeSelf);
         p.Do(DriveToSpot);
         p.Do("slide GearSlider 0", "wait 8");
-        Assert.Equal("2 / 2", Text(p, "Objectives"));
-        Assert.Equal("700", Text(p, "Reward"));
+        Assert.Equal("2 / 2", p.Text("Objectives"));
+        Assert.Equal("700", p.Text("Reward"));
         Assert.Equal(money + 1200, GameData.instance.totalmoney);
         Assert.True(level.levelCompleted);
         Assert.True(LevelManager.instance.levelRecordsEasy[1].unlocked);
         Assert.Contains("reported to board_easy_0", p.Log);
 
         p.Do("click CompletedReplay", "wait 8");
-        Assert.Equal("0 / 2", Text(p, "Objectives"));
+        Assert.Equal("0 / 2", p.Text("Objectives"));
         p.Do("click PauseButton");
-        Assert.Equal("ParkSpot 0: --:--:--", Text(p, "PauseObjectiveText1"));
+        Assert.Equal("ParkSpot 0: --:--:--", p.Text("PauseObjectiveText1"));
         p.Do("click PauseMainMenu", "wait 8");
         Assert.NotNull(p.Find("PlayEasy"));
     }
@@ -119,10 +118,10 @@ public class MissionTests
         p.Do("wait 5");
         Assert.False(timer.gameObject.activeSelf);
         Assert.Equal(State.GameInProgress, GameManager.instance.state.currentState);
-        Assert.Equal("0 / 1", Text(p, "Objectives"));
+        Assert.Equal("0 / 1", p.Text("Objectives"));
         Car.transform.position = new Vector3(0, 0, 30);
         p.Do("wait 5");
-        Assert.Equal("1 / 1", Text(p, "Objectives"));
+        Assert.Equal("1 / 1", p.Text("Objectives"));
     }
 
     [Fact]
@@ -133,20 +132,20 @@ public class MissionTests
         p.Do("wait 55");
         Assert.Equal(Color.red, p.Get<Text>("Time").color);
         p.Do("wait 5");
-        Assert.Equal("Out Of Time!", Text(p, "FailReason"));
-        Assert.Equal("ParkSpot 0: --:--:--", Text(p, "MissionFailedObjectiveText1"));
+        Assert.Equal("Out Of Time!", p.Text("FailReason"));
+        Assert.Equal("ParkSpot 0: --:--:--", p.Text("MissionFailedObjectiveText1"));
 
         // Full left lock circles through the wall once a lap: one hit each lap.
         p.Do("click FailedReplay", "wait 8", "slide GearSlider 3", "drag Wheel -100 -100", "drag Wheel 0 -100", "down Gas", "wait 4");
-        Assert.Equal("2", Text(p, "Health"));
+        Assert.Equal("2", p.Text("Health"));
         p.Do("wait 13", "up Gas", "up Wheel");
-        Assert.Equal("Too Much Damage!", Text(p, "FailReason"));
+        Assert.Equal("Too Much Damage!", p.Text("FailReason"));
         Assert.Equal(State.GameOver, GameManager.instance.state.currentState);
 
         p.Do("click FailedReplay", "wait 8");
         Car.transform.rotation = Quaternion.Euler(0, 0, 60);
         p.Do("wait 3");
-        Assert.Equal("Off Road!", Text(p, "FailReason"));
+        Assert.Equal("Off Road!", p.Text("FailReason"));
     }
 
     [Fact]
@@ -165,7 +164,7 @@ public class MissionTests
         Assert.True(Car.health > 0);
         p.Do("wait 2");
         Assert.Equal(State.GameStartUp, GameManager.instance.state.currentState);
-        Assert.Equal(Car.health.ToString(), Text(p, "Health"));
+        Assert.Equal(Car.health.ToString(), p.Text("Health"));
         p.Do("wait 4");
         Assert.Equal(State.GameInProgress, GameManager.instance.state.currentState);
 

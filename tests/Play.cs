@@ -15,12 +15,23 @@ public sealed class Play : IDisposable
 
     public Play(string folder = null)
     {
-        Folder = folder ?? Directory.CreateTempSubdirectory("parking").FullName;
+        Folder = folder ?? NewFolder();
         Environment.SetEnvironmentVariable("GAME_PREFS_FILE", Path.Combine(Folder, "prefs.json"));
         Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", Path.Combine(Folder, "cloud"));
         Environment.SetEnvironmentVariable("GAME_ADS_NO_VIDEO", null);
         Console.SetOut(output);
         Host.Start();
+    }
+
+    /// <summary>A fresh folder for a game's prefs file and cloud folder, with the prefs file's JSON when given.</summary>
+    public static string NewFolder(string prefsJson = null)
+    {
+        string folder = Directory.CreateTempSubdirectory("parking").FullName;
+        if (prefsJson != null)
+        {
+            File.WriteAllText(Path.Combine(folder, "prefs.json"), prefsJson);
+        }
+        return folder;
     }
 
     public string Log { get { return output.ToString(); } }
@@ -36,6 +47,8 @@ public sealed class Play : IDisposable
     public GameObject Find(string path) { return Host.Find(path); }
 
     public T Get<T>(string path) { return Host.Find(path).GetComponent<T>(); }
+
+    public string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
 
     public void Dispose()
     {

@@ -10,16 +10,6 @@ using Xunit;
 
 public class SaveTests
 {
-    static string NewFolder(string prefsJson = null)
-    {
-        string folder = Directory.CreateTempSubdirectory("parking").FullName;
-        if (prefsJson != null)
-        {
-            File.WriteAllText(Path.Combine(folder, "prefs.json"), prefsJson);
-        }
-        return folder;
-    }
-
     // A new start of the program on the same prefs file and cloud folder; a real restart also clears the game's statics.
     static Play Restart(string folder)
     {
@@ -32,7 +22,7 @@ public class SaveTests
     [Fact]
     public void ProgressComesBackAfterTheProgramStartsAgain()
     {
-        string folder = NewFolder("{\"ints\":{\"totalmoney\":5000}}");
+        string folder = Play.NewFolder("{\"ints\":{\"totalmoney\":5000}}");
         using (var p = new Play(folder))
         {
             p.Do("wait 4", "click MessageCancel", "click OpenGarage", "click NextCar", "click BuyCar", "click BuyCarQuestionConfirm", "click Back",
@@ -74,7 +64,7 @@ public class SaveTests
     [Fact]
     public void CloudSavesLoadBackAndRestoreAfterThePrefsFileIsDeleted()
     {
-        string folder = NewFolder(), prefs = Path.Combine(folder, "prefs.json");
+        string folder = Play.NewFolder(), prefs = Path.Combine(folder, "prefs.json");
         var cars = new List<int> { 0, 1 };
         using (var p = new Play(folder))
         {
@@ -119,7 +109,7 @@ public class SaveTests
     public void DailyTopUpLiftsCoinsToThreeOnceADay()
     {
         string dayAgo = DateTime.Now.AddHours(-25).ToFileTime().ToString();
-        string folder = NewFolder("{\"ints\":{\"totalCoints\":1},\"strings\":{\"freeCoinsDate\":\"" + dayAgo + "\"}}");
+        string folder = Play.NewFolder("{\"ints\":{\"totalCoints\":1},\"strings\":{\"freeCoinsDate\":\"" + dayAgo + "\"}}");
         string Coins()
         {
             using var p = Restart(folder);
@@ -139,7 +129,7 @@ public class SaveTests
     [Fact]
     public void MissingCloudDataLeavesTheKeyValueStoreAsItIs()
     {
-        using var p = new Play(NewFolder());
+        using var p = new Play(Play.NewFolder());
         p.Do("wait 4");
         iCloud.SetInt("best", 7);
         iCloud.LoadData();

@@ -13,8 +13,7 @@ public class ShopTests
     // A player who has already answered the cloud-restore prompt, with some money saved.
     static Play Start(int money = 0)
     {
-        string folder = Directory.CreateTempSubdirectory("parking").FullName;
-        File.WriteAllText(Path.Combine(folder, "prefs.json"), "{\"ints\":{\"RestoreiCloudData\":1,\"totalmoney\":" + money + "}}");
+        string folder = Play.NewFolder("{\"ints\":{\"RestoreiCloudData\":1,\"totalmoney\":" + money + "}}");
         // The store controller is static and would outlive the previous run's manager.
         typeof(vg_IAPManagers).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         var p = new Play(folder);
@@ -22,7 +21,6 @@ public class ShopTests
         return p;
     }
 
-    static string Text(Play p, string path) { return p.Get<Text>(path).text; }
 
     static void Buy(string id) { vg_IAPManagers.instance.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition(id, ProductType.Consumable)))); }
 
@@ -32,19 +30,19 @@ public class ShopTests
         using var p = Start(3500);
         GameData data = GameData.instance;
         p.Do("click OpenGarage", "wait 1");
-        Assert.Equal("City Car", Text(p, "CarName"));
+        Assert.Equal("City Car", p.Text("CarName"));
         Assert.NotNull(p.Find("SelectedCar"));
 
         p.Do("click NextCar", "wait 1.5");
-        Assert.Equal("Sports Car", Text(p, "CarName"));
-        Assert.Equal("$3.000", Text(p, "CarPrice"));
+        Assert.Equal("Sports Car", p.Text("CarName"));
+        Assert.Equal("$3.000", p.Text("CarPrice"));
         Assert.Equal(new[] { 4f, 3f, 3f, 4f }, new[] { "HealthBar", "EngineBar", "BrakeBar", "SteeringBar" }.Select(s => p.Get<Slider>(s).value));
         var garage = p.Get<GarageMenu>("Garage");
         p.Do("drag CarPreview 200 0", "wait 0.5");
         Assert.NotEqual(0f, garage.currentShopItem.spawnPoint.localEulerAngles.y);
 
         p.Do("click BuyCar");
-        Assert.Equal("Do you want to spend $3000", Text(p, "BuyCarQuestion/Message"));
+        Assert.Equal("Do you want to spend $3000", p.Text("BuyCarQuestion/Message"));
         p.Do("click BuyCarQuestionConfirm");
         Assert.Equal(500, data.totalmoney);
         Assert.Contains(1, data.purchasedCars);
@@ -72,14 +70,14 @@ public class ShopTests
         using var p = Start();
         GameData data = GameData.instance;
         p.Do("click NextPage", "wait 1", "click OpenShop", "wait 1", "click MoneyPack", "wait 0.5");
-        Assert.Contains("PaymentDeclined", Text(p, "PurchaseFailed/Message"));
+        Assert.Contains("PaymentDeclined", p.Text("PurchaseFailed/Message"));
         Assert.Equal(0, data.totalmoney);
         Assert.False(data.noAds);
 
         p.Do("click PurchaseFailedConfirm");
         Buy("money_5000");
         Assert.Equal(5000, data.totalmoney);
-        Assert.Equal("You have received $5000", Text(p, "Purchased/Message"));
+        Assert.Equal("You have received $5000", p.Text("Purchased/Message"));
         Assert.NotNull(p.Find("RateConfirm"));
         Buy("rewind_10");
         Assert.Equal(15, data.totalCoins);
@@ -100,7 +98,7 @@ public class ShopTests
         GameData data = GameData.instance;
         p.Do("click FreeMoney", "wait 0.5");
         Assert.Equal(500, data.totalmoney);
-        Assert.Equal("You have received $500", Text(p, "Message/Message"));
+        Assert.Equal("You have received $500", p.Text("Message/Message"));
         Assert.Null(p.Find("FreeMoney"));
         p.Do("click MessageConfirm", "wait 30");
         Assert.NotNull(p.Find("FreeMoney"));
@@ -118,12 +116,12 @@ public class ShopTests
         // Easy mission 1: the spot is 30 m straight ahead; drive, brake, shift to P and wait for the park timer.
         p.Do("click Back", "click PlayEasy", "wait 1", "click EasyMission1", "wait 6", "slide GearSlider 3", "down Gas", "wait 2.9", "up Gas",
             "down Brake", "wait 2", "up Brake", "slide GearSlider 0", "wait 8");
-        Assert.Equal("500", Text(p, "Reward"));
+        Assert.Equal("500", p.Text("Reward"));
         Assert.Equal(1000, data.totalmoney);
         p.Do("click WatchAdReward", "wait 0.5");
-        Assert.InRange(int.Parse(Text(p, "Reward")), 1, 749);
+        Assert.InRange(int.Parse(p.Text("Reward")), 1, 749);
         p.Do("wait 1");
-        Assert.Equal("750", Text(p, "Reward"));
+        Assert.Equal("750", p.Text("Reward"));
         Assert.Equal(1500, data.totalmoney);
         Assert.Null(p.Find("WatchAdReward"));
     }
@@ -135,7 +133,7 @@ public class ShopTests
         GameData data = GameData.instance;
         Environment.SetEnvironmentVariable("GAME_ADS_NO_VIDEO", "1");
         p.Do("click FreeMoney", "wait 0.5");
-        Assert.Equal("Unable to show the video", Text(p, "Message/Message"));
+        Assert.Equal("Unable to show the video", p.Text("Message/Message"));
         p.Do("click MessageConfirm", "click FreeRewind", "wait 0.5");
         Environment.SetEnvironmentVariable("GAME_ADS_NO_VIDEO", null);
         Assert.Equal(0, data.totalmoney);
@@ -148,7 +146,7 @@ public class ShopTests
     {
         using var p = Start();
         p.Do("click NextPage", "wait 1", "click OpenShop", "click RewindPack");
-        Assert.Contains("FAIL. To initialize.", Text(p, "PurchaseFailed/Message"));
+        Assert.Contains("FAIL. To initialize.", p.Text("PurchaseFailed/Message"));
         // The failure freed the button: once the store is ready a second click reaches it.
         p.Do("click PurchaseFailedConfirm", "wait 0.5", "click RewindPack", "wait 0.5");
         Assert.Contains("[store] purchase of rewind_10: payment declined", p.Log);

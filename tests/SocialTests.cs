@@ -9,7 +9,6 @@ using Object = UnityEngine.Object;
 
 public class SocialTests
 {
-    static string Text(Play p, string path) { return p.Get<Text>(path).text; }
 
     // The percent of each achievement as the sign-in platform keeps it.
     static Dictionary<string, double> Progress()
@@ -30,7 +29,7 @@ public class SocialTests
         Assert.True(AudioManager.instance.masterMixer.GetFloat("Music", out float music));
         Assert.True(AudioManager.instance.masterMixer.GetFloat("FX", out float fx));
         Assert.Equal((-60f, -40f), (music, fx));
-        Assert.Equal("Wheel right", Text(p, "ControlsRight"));
+        Assert.Equal("Wheel right", p.Text("ControlsRight"));
         Assert.Equal(1, GameData.instance.invertControls);
         Assert.False(GameData.instance.vibration);
         p.Do("click Back");
@@ -68,13 +67,13 @@ public class SocialTests
         Assert.Equal(("Gear Head", 0, false), (gear.achievementName.text, Stars(gear), gear.claimButtonActive.gameObject.activeSelf));
         Assert.Equal(("Tinkerer", 2, true), (settings.achievementName.text, Stars(settings), settings.claimButtonActive.gameObject.activeSelf));
         p.Do("click Back");
-        Assert.Equal("2", Text(p, "ClaimCount"));
+        Assert.Equal("2", p.Text("ClaimCount"));
 
         p.Do("click OpenAchievements", "wait 1", "click Claim#1");
         Assert.Equal(100, GameData.instance.totalmoney);
         Assert.Equal((3, false), (Stars(settings), settings.claimButtonActive.gameObject.activeSelf));
         p.Do("click Back");
-        Assert.Equal("1", Text(p, "ClaimCount"));
+        Assert.Equal("1", p.Text("ClaimCount"));
 
         p.Do("click OpenAchievements", "wait 1", "click Claim", "click Back");
         Assert.Equal(300, GameData.instance.totalmoney);
@@ -89,7 +88,7 @@ public class SocialTests
     {
         using var p = new Play();
         p.Do("wait 4", "click MessageConfirm", "click PlayHard", "click HardBoard1", "wait 1");
-        Assert.Equal(("-", "--:--:--"), (Text(p, "PlayerRank"), Text(p, "PlayerTime")));
+        Assert.Equal(("-", "--:--:--"), (p.Text("PlayerRank"), p.Text("PlayerTime")));
         Assert.Null(p.Find("LeaderboardRow(Clone)"));
 
         p.Do("click Back", "click HardMission1", "wait 6.5", "slide GearSlider 3", "down Gas", "wait 3.8", "up Gas",
@@ -97,13 +96,13 @@ public class SocialTests
             "click PlayHard", "click HardBoard1", "wait 1");
         Assert.Contains("[social] score 12 reported to board_hard_0", p.Log);
         string time = UtilityFunctions.FormatedToTime((long)LevelManager.instance.levelRecordsHard[0].levelRecord);
-        Assert.Equal(("1", "1", "Player", time), (Text(p, "BoardNumber"), Text(p, "PlayerRank"), Text(p, "PlayerName"), Text(p, "PlayerTime")));
+        Assert.Equal(("1", "1", "Player", time), (p.Text("BoardNumber"), p.Text("PlayerRank"), p.Text("PlayerName"), p.Text("PlayerTime")));
         LeaderboardRow row = p.Get<LeaderboardRow>("LeaderboardRow(Clone)");
         Assert.Equal(("1", time, Color.yellow), (row.positionText.text, row.time.text, row.time.color));
 
         // The easy board of the same level (the home page's button) has no score yet.
         p.Do("click Back", "click Back", "click NextPage", "wait 1", "click OpenLeaderboard", "wait 1");
-        Assert.Equal(("-", "--:--:--"), (Text(p, "PlayerRank"), Text(p, "PlayerTime")));
+        Assert.Equal(("-", "--:--:--"), (p.Text("PlayerRank"), p.Text("PlayerTime")));
         Assert.Null(p.Find("LeaderboardRow(Clone)"));
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -131,7 +130,7 @@ public class SocialTests
         }
         using var later = new Play(p.Folder);
         later.Do("wait 4");
-        Assert.Equal("Do you like to rate this game?", Text(later, "Rate/Message"));
+        Assert.Equal("Do you like to rate this game?", later.Text("Rate/Message"));
         later.Do("click RateCancel");
         Assert.Null(later.Find("Rate"));
         Assert.DoesNotContain("[open url]", later.Log);
@@ -198,10 +197,10 @@ public class SocialTests
         p.Do("wait 4", "click MessageConfirm", "click NextPage", "wait 1");
         Social.Active = new Offline();
         p.Do("click OpenAchievements", "wait 1");
-        Assert.Equal("Fail to login", Text(p, "NoConnection/Message"));
+        Assert.Equal("Fail to login", p.Text("NoConnection/Message"));
         Assert.Null(p.Find("AchievementRow(Clone)"));
         p.Do("click NoConnectionConfirm", "click Back", "click OpenLeaderboard", "wait 1");
-        Assert.Equal("Fail to login", Text(p, "NoConnection/Message"));
+        Assert.Equal("Fail to login", p.Text("NoConnection/Message"));
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -13,23 +13,23 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero;
-            return TweenManager.Add(new Tweener(), target, duration, () => from = target.localScale,
-                e => target.localScale = from + (endValue - from) * e);
+            return Lerp(target, duration, () => target.localScale, v => target.localScale = v, endValue);
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero;
-            return TweenManager.Add(new Tweener(), target, duration, () => from = target.position,
-                e => target.position = from + (endValue - from) * e);
+            return Lerp(target, duration, () => target.position, v => target.position = v, endValue);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
+            return Lerp(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
+        }
+
+        static Tweener Lerp(Transform target, float duration, System.Func<Vector3> get, System.Action<Vector3> set, Vector3 endValue)
+        {
             Vector3 from = Vector3.zero;
-            return TweenManager.Add(new Tweener(), target, duration, () => from = target.localPosition,
-                e => target.localPosition = from + (endValue - from) * e);
+            return TweenManager.Add(new Tweener(), target, duration, () => from = get(), e => set(from + (endValue - from) * e));
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
@@ -88,8 +88,7 @@ namespace DG.Tweening
     {
         public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
         {
-            return TweenManager.Add(new Tweener(), null, duration, null,
-                e => TweenManager.Call(() => setter(startValue + (endValue - startValue) * e)));
+            return DOVirtual.Float(startValue, endValue, duration, v => setter(v));
         }
     }
 

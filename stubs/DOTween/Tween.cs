@@ -197,7 +197,7 @@ namespace DG.Tweening
             }
             catch (Exception e)
             {
-                Debug.LogError("Tween callback error: " + e.Message);
+                Debug.LogException(e);
             }
         }
 
@@ -216,7 +216,7 @@ namespace DG.Tweening
                 catch (Exception e)
                 {
                     t.alive = false;
-                    Debug.LogError("Tween error: " + e.Message);
+                    Debug.LogException(e);
                 }
             }
             active.RemoveAll(t => !t.alive);

@@ -100,14 +100,9 @@ public class iCloudManager : ISN_Singleton<iCloudManager>
     }
 }
 
-public class GK_SaveResult
+public class GK_SaveResult : ISN_Result
 {
-    public GK_SaveResult(bool isSucceeded)
-    {
-        IsSucceeded = isSucceeded;
-    }
-
-    public bool IsSucceeded { get; }
+    public GK_SaveResult(bool isSucceeded) : base(isSucceeded) { }
 }
 
 public class GK_SaveDataLoaded

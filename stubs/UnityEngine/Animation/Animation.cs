@@ -78,11 +78,6 @@ namespace UnityEngine
             var state = this[name];
             return state != null && state.IsRunning;
         }
-
-        public void Stop()
-        {
-            foreach (var s in States()) s.playing = false;
-        }
     }
 
     public class Animator : Behaviour

@@ -6,14 +6,12 @@ namespace UnityEngine
         [SerializeField] private Rigidbody m_ConnectedBody;
         [SerializeField] private Vector3 m_Anchor;
         [SerializeField] private Vector3 m_ConnectedAnchor;
-        [SerializeField] private Vector3 m_Axis = Vector3.right;
         [System.NonSerialized] internal Rigidbody hitchedBody;
         [System.NonSerialized] internal Vector3 hitchLocal;
 
         public Rigidbody connectedBody { get { return m_ConnectedBody; } set { m_ConnectedBody = value; } }
         public Vector3 anchor { get { return m_Anchor; } set { m_Anchor = value; } }
         public Vector3 connectedAnchor { get { return m_ConnectedAnchor; } set { m_ConnectedAnchor = value; } }
-        public Vector3 axis { get { return m_Axis; } set { m_Axis = value; } }
     }
 
     public class HingeJoint : Joint

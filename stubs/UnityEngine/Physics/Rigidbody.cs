@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         [SerializeField] private float m_Mass = 1f;
-        [SerializeField] private float m_Drag;
         [SerializeField] private bool m_UseGravity = true;
         [SerializeField] private bool m_IsKinematic;
         [System.NonSerialized] private Vector3 m_Velocity;
@@ -12,7 +11,6 @@ namespace UnityEngine
         [System.NonSerialized] private bool m_Sleeping;
 
         public float mass { get { return m_Mass; } set { m_Mass = value; } }
-        public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; m_Sleeping = false; } }
