@@ -16,7 +16,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<float, Object>> s_TimedDestroy = new List<KeyValuePair<float, Object>>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        private static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, bool), MethodInfo> s_Methods = new Dictionary<(Type, string, bool), MethodInfo>();
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         internal static readonly List<Exception> s_Exceptions = new List<Exception>();
         internal static int s_BuildDepth, s_AssetDepth, s_SceneHandle;
@@ -199,7 +199,7 @@ namespace UnityEngine
         #region Messages
         internal static MethodInfo FindMethod(Type type, string name, bool withArg)
         {
-            string key = type.FullName + ":" + name + ":" + withArg;
+            var key = (type, name, withArg);
             if (s_Methods.TryGetValue(key, out MethodInfo found))
             {
                 return found;
