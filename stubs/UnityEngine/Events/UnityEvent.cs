@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events.UnityEvent family: runtime listeners invoked over a copy of the list.
+// Stand-in for Unity's UnityEngine.Events.UnityEvent family: runtime listeners invoked over a copy of the list,
+// skipping those whose target is a destroyed engine object.
 using System;
 using System.Collections.Generic;
 
@@ -16,10 +17,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { (calls ??= new List<UnityAction>()).Add(call); }
         public void RemoveAllListeners() { calls?.Clear(); }
 
+        internal static bool Live(Delegate call) { return !(call.Target is Object target) || target; }
+
         public void Invoke()
         {
             if (calls == null) return;
-            foreach (var c in calls.ToArray()) c();
+            foreach (var c in calls.ToArray()) if (Live(c)) c();
         }
     }
 
@@ -34,7 +37,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             if (calls == null) return;
-            foreach (var c in calls.ToArray()) c(arg0);
+            foreach (var c in calls.ToArray()) if (UnityEvent.Live(c)) c(arg0);
         }
     }
 
@@ -49,7 +52,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0, T1 arg1)
         {
             if (calls == null) return;
-            foreach (var c in calls.ToArray()) c(arg0, arg1);
+            foreach (var c in calls.ToArray()) if (UnityEvent.Live(c)) c(arg0, arg1);
         }
     }
 }
