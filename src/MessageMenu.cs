@@ -72,6 +72,7 @@ public class MessageMenu : MonoBehaviour
                 {
                     onConformClick.Invoke();
                     onConformClick.RemoveAllListeners();
+                    onCancelClick.RemoveAllListeners();
                 }
             });
         }
@@ -84,6 +85,7 @@ public class MessageMenu : MonoBehaviour
                 {
                     onCancelClick.Invoke();
                     onCancelClick.RemoveAllListeners();
+                    onConformClick.RemoveAllListeners();
                 }
             });
         }

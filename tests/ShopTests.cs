@@ -89,6 +89,11 @@ public class ShopTests
         p.Do("click PreviousPage", "click PlayEasy", "wait 1", "click EasyMission1", "wait 6");
         Assert.NotNull(GameManager.instance.currentCar);
         Assert.DoesNotContain("[ads]", p.Log.Substring(mark));
+
+        // Back in a new main menu, the destroyed shop's buttons no longer answer the store: one pack pays once.
+        p.Do("click PauseButton", "click PauseMainMenu", "wait 8", "click NextPage", "wait 1", "click OpenShop");
+        Buy("money_5000");
+        Assert.Equal(10000, data.totalmoney);
     }
 
     [Fact]
@@ -106,7 +111,10 @@ public class ShopTests
         p.Do("click FreeRewind", "wait 0.5");
         Assert.Equal(6, data.totalCoins);
 
-        p.Do("click PlayEasy", "wait 1", "click EasyFreeCoin1_1", "click QuestionConfirm", "wait 1");
+        // "No" then "Yes": the first box's answer is gone, so one video plays for the one coin.
+        int mark = p.Log.Length;
+        p.Do("click PlayEasy", "wait 1", "click EasyFreeCoin1_1", "click QuestionCancel", "click EasyFreeCoin1_1", "click QuestionConfirm", "wait 1");
+        Assert.Single(p.Log.Substring(mark).Split("rewarded video watched").Skip(1));
         Transform coin = p.Find("EasyFreeCoin1_1").transform;
         Assert.Equal("Coins", coin.parent.name);
         p.Do("wait 2");
