@@ -111,12 +111,13 @@ namespace Example
             select.scrollRect = B.Ui(prefix + "Scroll", page.transform, 640, 360, 1000, 500).Add<ScrollRect>();
             select.scrollRect.content = B.Ui(prefix + "Content", select.scrollRect.transform, 640, 360, 1000, 500).GetComponent<RectTransform>();
             var levels = new List<MissionSelectMenu.Level>();
+            var data = difficulty == LevelManager.Difficulty.easy ? LevelManager.instance.levelMissionsEasy : LevelManager.instance.levelMissionsHard;
             int mission = 1;
             for (int l = 1; l <= levelCount; l++)
             {
                 Transform pillar = B.Ui(prefix + "Level" + l, select.scrollRect.content, 300 * l, 360, 280, 480).transform;
                 var level = new MissionSelectMenu.Level();
-                int missions = difficulty == LevelManager.Difficulty.easy ? 2 : 1;
+                int missions = data[l - 1].missions.Length;
                 level.levelButton = new LevelButton[missions];
                 for (int m = 0; m < missions; m++, mission++)
                 {

@@ -124,7 +124,8 @@ namespace Example
                 };
                 m.levelMissionsHard = new List<LevelManager.LevelMissions>
                 {
-                    new LevelManager.LevelMissions { starsToComplete = 2, missions = new[] { Mission("Hard 1", 40, 30, 1000, 40) } },
+                    new LevelManager.LevelMissions { starsToComplete = 2, missions = new[] { Mission("Hard 1", 40, 30, 1000, 40), Mission("Hard 2", 45, 35, 1200, 50),
+                        Mission("Hard 3", 50, 40, 1400, 60), Mission("Hard 4", 55, 45, 1600, 70) } },
                 };
             });
         }

@@ -89,6 +89,7 @@ public class MissionSelectMenu : MonoBehaviour, IMenuActive
                     levelButton.level = i;
                     levelButton.mission = j;
                     // on button clicked
+                    levelButton.button.onClick.RemoveAllListeners();
                     levelButton.button.onClick.AddListener(() =>
                     {
                         OnLevelButtonsClick(levelButton);

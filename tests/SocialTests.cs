@@ -92,9 +92,16 @@ public class SocialTests
         Assert.Null(p.Find("LeaderboardRow(Clone)"));
 
         p.Do("click Back", "click HardMission1", "wait 6.5", "slide GearSlider 3", "down Gas", "wait 3.8", "up Gas",
-            "down Brake", "wait 1.2", "up Brake", "slide GearSlider 0", "wait 5", "click CompletedMainMenu", "wait 5",
-            "click PlayHard", "click HardBoard1", "wait 1");
-        Assert.Contains("[social] score 12 reported to board_hard_0", p.Log);
+            "down Brake", "wait 1.2", "up Brake", "slide GearSlider 0", "wait 5");
+        // The level's other missions, each parked at its spot.
+        foreach (float spot in new[] { 50f, 60f, 70f })
+        {
+            p.Do("click NextLevel", "wait 6.5");
+            GameManager.instance.currentCar.transform.position = new Vector3(0, 0, spot);
+            p.Do("wait 8");
+        }
+        p.Do("click CompletedMainMenu", "wait 5", "click PlayHard", "click HardBoard1", "wait 1");
+        Assert.Contains("[social] score 8 reported to board_hard_0", p.Log);
         string time = UtilityFunctions.FormatedToTime((long)LevelManager.instance.levelRecordsHard[0].levelRecord);
         Assert.Equal(("1", "1", "Player", time), (p.Text("BoardNumber"), p.Text("PlayerRank"), p.Text("PlayerName"), p.Text("PlayerTime")));
         LeaderboardRow row = p.Get<LeaderboardRow>("LeaderboardRow(Clone)");

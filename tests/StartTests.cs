@@ -71,13 +71,15 @@ public class StartTests
             p.Do("wait 4", "click MessageConfirm", "click PlayHard");
             Assert.Equal("Hard Missions", Title(p));
             Assert.True(p.Get<Button>("HardMission1").interactable);
+            Assert.False(p.Get<Button>("HardMission4").interactable);
             Assert.Equal("2", p.Get<Text>("HardNeededStars1").text);
-            p.Do("click Back", "click PlayEasy");
+            p.Do("click Back", "click PlayEasy", "click Back", "click PlayEasy", "click Back", "click PlayEasy");
             Assert.False(p.Get<Button>("EasyMission2").interactable);
             Assert.NotNull(p.Find("EasyLocked2"));
             Assert.NotNull(p.Find("EasyFreeCoin1_1"));
             p.Do("click EasyMission3", "wait 1");
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+            int mark = p.Log.Length;
             p.Do("click EasyMission1");
             Assert.True(p.Find("Overlay").activeSelf);
             p.Do("wait 0.1");
@@ -85,10 +87,44 @@ public class StartTests
             p.Do("wait 1");
             Assert.Contains("[ads] interstitial shown\nAd Closed by user", p.Log.Replace("\r", ""));
             Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+            Assert.Single(Loads(p, mark));
             Assert.Null(p.Find("Overlay"));
             Assert.Equal("Mission Easy 1(Clone)", GameManager.instance.currentMissions.name);
             Assert.Equal("CityCar(Clone)", GameManager.instance.currentCar.name);
             Assert.Equal(Vector3.zero, GameManager.instance.currentCar.transform.position);
+
+            // Hard 1 to 3, each parked at its spot, unlock Hard 4.
+            p.Do("click PauseButton", "click PauseMainMenu", "wait 8", "click PlayHard", "click HardMission1");
+            foreach (float spot in new[] { 40f, 50f, 60f })
+            {
+                p.Do("wait 6.5");
+                GameManager.instance.currentCar.transform.position = new Vector3(0, 0, spot);
+                p.Do("wait 8", spot < 60 ? "click NextLevel" : "click CompletedMainMenu");
+            }
+            p.Do("wait 8", "click PlayHard");
+            Assert.True(p.Get<Button>("HardMission4").interactable);
+
+            // The dice ask to rate: the box opens once and "Later" starts the mission once.
+            UnityEngine.Random.InitState(0);
+            p.Do("click HardMission4");
+            Assert.Equal("Rate", MenuManager.instance.currentMenu.name);
+            mark = p.Log.Length;
+            p.Do("click RateCancel", "wait 8");
+            Assert.Single(Loads(p, mark));
+            Assert.Equal("Mission Hard 4(Clone)", GameManager.instance.currentMissions.name);
+
+            // "Rate" opens the store and the prompt does not come back.
+            p.Do("click PauseButton", "click PauseMainMenu", "wait 8", "click PlayHard");
+            UnityEngine.Random.InitState(0);
+            p.Do("click HardMission4", "click RateConfirm");
+            Assert.Contains("[open url] https://play.google.com/store/apps/details?id=com.example.busparking", p.Log);
+            UnityEngine.Random.InitState(0);
+            p.Do("click HardMission4");
+            Assert.Null(p.Find("RateConfirm"));
+            p.Do("wait 8");
+            Assert.Equal("Mission Hard 4(Clone)", GameManager.instance.currentMissions.name);
         }
     }
+
+    static string[] Loads(Play p, int mark) { return p.Log.Substring(mark).Split("ParkingGame: is loaded")[1..]; }
 }
