@@ -32,7 +32,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0>> calls;
 
         public void AddListener(UnityAction<T0> call) { (calls ??= new List<UnityAction<T0>>()).Add(call); }
-        public void RemoveAllListeners() { calls?.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -47,7 +46,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0, T1>> calls;
 
         public void AddListener(UnityAction<T0, T1> call) { (calls ??= new List<UnityAction<T0, T1>>()).Add(call); }
-        public void RemoveAllListeners() { calls?.Clear(); }
 
         public void Invoke(T0 arg0, T1 arg1)
         {
