@@ -53,14 +53,8 @@ namespace UnityEngine.Purchasing
 
     public class IDs
     {
-        private readonly Dictionary<string, string> m_Ids = new Dictionary<string, string>();
-
         public void Add(string id, params string[] stores)
         {
-            foreach (string store in stores)
-            {
-                m_Ids[store] = id;
-            }
         }
     }
 
@@ -69,11 +63,9 @@ namespace UnityEngine.Purchasing
         public ProductDefinition(string id, ProductType type)
         {
             this.id = id;
-            this.type = type;
         }
 
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class Product

@@ -1,18 +1,13 @@
-// Stand-in for the car pack's SoundController: state only (muted flag, count of impact sounds).
+// Stand-in for the car pack's SoundController: plain, muting and impact sounds do nothing.
 using UnityEngine;
 
 public class SoundController : MonoBehaviour
 {
-    [System.NonSerialized] public bool muted;
-    [System.NonSerialized] public int impactCount;
-
     public void MuteAudio(bool mute)
     {
-        muted = mute;
     }
 
     public void PlayImpactSound()
     {
-        impactCount++;
     }
 }

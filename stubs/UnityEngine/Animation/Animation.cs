@@ -33,9 +33,6 @@ namespace UnityEngine
         public bool playAutomatically = true;
         [System.NonSerialized] private List<AnimationState> states;
 
-        public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; states = null; } }
-        public bool isPlaying => States().Exists(s => s.IsRunning);
-
         public AnimationState this[string name] => States().Find(s => s.name == name);
 
         private List<AnimationState> States()
@@ -61,8 +58,6 @@ namespace UnityEngine
             states.Add(new AnimationState { name = newName, clip = copy });
         }
 
-        public bool Play() { return m_Animation != null && Play(m_Animation.name); }
-
         public bool Play(string animation)
         {
             var state = this[animation];
@@ -83,7 +78,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string[] layerNames = { "Base Layer" };
-        [System.NonSerialized] public string currentStateName;
         [System.NonSerialized] private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         [System.NonSerialized] private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [System.NonSerialized] private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -92,11 +86,10 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { ints[name] = value; }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
 
         public int GetLayerIndex(string layerName) { return System.Array.IndexOf(layerNames, layerName); }
         public void SetLayerWeight(int layerIndex, float weight) { weights[layerIndex] = weight; }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { currentStateName = stateName; }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
     }
 }

@@ -31,12 +31,9 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; private set; }
-
         internal AudioMixerGroup(string name, AudioMixer mixer)
         {
             this.name = name;
-            audioMixer = mixer;
         }
     }
 }

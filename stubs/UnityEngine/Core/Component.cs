@@ -20,13 +20,7 @@ namespace UnityEngine
             set { if (ReferenceEquals(m_GameObject, null)) { base.name = value; } else { m_GameObject.name = value; } }
         }
 
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 
@@ -74,11 +68,5 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { EngineRuntime.AddInvoke(this, methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineRuntime.AddInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { EngineRuntime.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { EngineRuntime.CancelInvoke(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

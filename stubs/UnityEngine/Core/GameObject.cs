@@ -43,8 +43,6 @@ namespace UnityEngine
 
         public string tag { get { return m_Tag; } set { m_Tag = value; } }
 
-        public bool CompareTag(string tag) { return m_Tag == tag; }
-
         public bool activeSelf { get { return m_ActiveSelf; } }
 
         public bool activeInHierarchy

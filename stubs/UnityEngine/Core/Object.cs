@@ -60,12 +60,6 @@ namespace UnityEngine
             return (T[])FindObjectsOfType(typeof(T));
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();

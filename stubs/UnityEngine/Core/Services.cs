@@ -26,8 +26,6 @@ namespace UnityEngine
         public static void LogException(Exception exception) { EngineRuntime.LogException(exception); }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -82,8 +80,6 @@ namespace UnityEngine
             }
             return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : prefab.GetComponent(systemTypeInstance);
         }
-
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
     }
 }
 
@@ -110,9 +106,5 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(EngineHost.SceneIndex(sceneName)); }
-
-        public static void LoadScene(int sceneBuildIndex) { EngineHost.LoadScene(sceneBuildIndex); }
-
-        public static void LoadScene(string sceneName) { EngineHost.LoadScene(EngineHost.SceneIndex(sceneName)); }
     }
 }
