@@ -32,8 +32,6 @@ namespace Example
 
         public void Wait(float seconds) { EngineHost.Run(seconds); }
 
-        static string NameOf(GameObject go) { return go.name; }
-
         static bool Matches(GameObject go, string[] parts)
         {
             Transform t = go.transform;

@@ -12,5 +12,4 @@ public interface IShowAd
     void Preload();
     void ClearFailCallBack();
     void ClearCloseCallBack();
-    void InvokeClose();
 }

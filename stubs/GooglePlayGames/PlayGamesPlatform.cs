@@ -8,7 +8,7 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        // One account per cloud folder (GAME_CLOUD_DIR), as the player's online account: a new player starts with no progress, a restart keeps it.
+        // One account per cloud folder (GAME_CLOUD_DIR), kept in memory for the run: a new folder starts with no progress; a restart within the run signs out and keeps it.
         private static readonly Dictionary<string, PlayGamesPlatform> s_Accounts = new Dictionary<string, PlayGamesPlatform>();
         private readonly PlayGamesLocalUser m_User = new PlayGamesLocalUser();
         private readonly Dictionary<string, Dictionary<string, long>> m_Boards = new Dictionary<string, Dictionary<string, long>>();
