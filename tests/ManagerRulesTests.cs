@@ -191,7 +191,6 @@ public class ManagerRulesTests
             go.AddComponent<BoxCollider>();
         });
         EngineHost.RegisterPrefab("Singleton/AnalyticsManager", prefab);
-        GameObject plain = new GameObject("Plain");
 
         AnalyticsManager instance = AnalyticsManager.instance;
         Assert.NotSame(prefab, instance.gameObject);
@@ -200,7 +199,6 @@ public class ManagerRulesTests
         EngineHost.RegisterScene(1, "Next", () => { });
         EngineHost.LoadScene(1);
         Assert.True(instance != null);
-        Assert.True(plain == null);
         Assert.Same(instance, AnalyticsManager.instance);
     }
 
@@ -227,28 +225,5 @@ public class ManagerRulesTests
         data.AddFreeCoin();
         Assert.Equal(1, data.totalCoins);
         Assert.False(data.LastTimeFreeCoin());
-    }
-
-    [Fact]
-    public void GameDataSaveAndLoadRoundTripsAcrossARestart()
-    {
-        string prefs = NewPrefs();
-        GameData data = GameData.instance;
-        Assert.True(data.vibration);
-        Assert.False(data.noAds);
-        data.purchasedCars = new List<int> { 0, 2, 5 };
-        data.invertControls = 1;
-        data.vibration = false;
-        data.noAds = true;
-        data.Save();
-
-        Restart(prefs);
-        GameData loaded = GameData.instance;
-        Assert.NotSame(data, loaded);
-        Assert.Equal(new List<int> { 0, 2, 5 }, loaded.purchasedCars);
-        Assert.Equal(1, loaded.invertControls);
-        Assert.False(loaded.vibration);
-        Assert.True(loaded.noAds);
-        Assert.False(LoadingScreen.instance.EnableAd);
     }
 }

@@ -32,6 +32,8 @@ public class SaveTests
             GameManager.instance.GameFinish();
             p.Do("wait 1", "click NextLevel", "wait 8");
             GameManager.instance.GameFinish();
+            GameData.instance.noAds = true;
+            GameData.instance.Save();
             Assert.Empty(EngineHost.Exceptions);
         }
 
@@ -41,6 +43,8 @@ public class SaveTests
             Assert.Equal("3.200", p.Get<Text>("Money").text);
             Assert.Equal(1, Points("buycar"));
             Assert.Equal(1, Points("settings"));
+            Assert.True(GameData.instance.noAds);
+            Assert.False(LoadingScreen.instance.EnableAd);
             p.Do("click OpenGarage");
             Assert.Equal("Sports Car", p.Get<Text>("CarName").text);
             Assert.NotNull(p.Find("SelectedCar"));
@@ -48,6 +52,7 @@ public class SaveTests
             Assert.Equal(0.25f, p.Get<Slider>("MusicVolume").value);
             Assert.Equal(0.5f, p.Get<Slider>("SoundVolume").value);
             Assert.False(p.Get<Toggle>("Vibration").isOn);
+            Assert.Null(p.Find("ControlsLeft"));
             Assert.Equal(1, GameData.instance.invertControls);
             p.Do("click Back", "click PreviousPage", "click PlayEasy");
             Assert.NotNull(p.Find("EasyMission1Star3"));
