@@ -111,9 +111,10 @@ public class ShopTests
         p.Do("click FreeRewind", "wait 0.5");
         Assert.Equal(6, data.totalCoins);
 
-        // "No" then "Yes": the first box's answer is gone, so one video plays for the one coin.
+        // "No", then Back, then "Yes": the earlier boxes' answers are gone, so one video plays for the one coin.
         int mark = p.Log.Length;
-        p.Do("click PlayEasy", "wait 1", "click EasyFreeCoin1_1", "click QuestionCancel", "click EasyFreeCoin1_1", "click QuestionConfirm", "wait 1");
+        p.Do("click PlayEasy", "wait 1", "click EasyFreeCoin1_1", "click QuestionCancel", "click EasyFreeCoin1_1", "key Escape",
+            "click EasyFreeCoin1_1", "click QuestionConfirm", "wait 1");
         Assert.Single(p.Log.Substring(mark).Split("rewarded video watched").Skip(1));
         Transform coin = p.Find("EasyFreeCoin1_1").transform;
         Assert.Equal("Coins", coin.parent.name);

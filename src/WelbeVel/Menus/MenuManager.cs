@@ -200,6 +200,8 @@ namespace WelbeVel.Menus
             info.messageMenu.message = message;
             info.messageMenu.titel = titel;
 
+            info.messageMenu.onConformClick.RemoveAllListeners();
+            info.messageMenu.onCancelClick.RemoveAllListeners();
             if (onConformClick != null) { info.messageMenu.onConformClick.AddListener(() => { onConformClick(); }); }
             if (onCancelClick != null) { info.messageMenu.onCancelClick.AddListener(() => { onCancelClick(); }); }
             return info.messageMenu;
