@@ -123,7 +123,8 @@ public class AudioManager : Singleton<AudioManager>
         audio.bypassReverbZones = true;
         audio.bypassListenerEffects = true;
         audio.spatialBlend = 0;
-        audio.outputAudioMixerGroup = masterMixer.FindMatchingGroups(Name)[0];
+        if (masterMixer != null)
+            audio.outputAudioMixerGroup = masterMixer.FindMatchingGroups(Name)[0];
         return audio;
     }
     static bool musicPlaying = false;

@@ -169,6 +169,17 @@ public class SocialTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void AnAudioManagerWithoutAMixerMakesItsSourcesAndPlaysAtTheSavedVolume()
+    {
+        using var p = new Play();
+        p.Do("wait 4", "click MessageConfirm", "click NextPage", "wait 1", "click OpenSettings", "slide MusicVolume 0.25", "click Back");
+        AudioManager bare = new GameObject("BareAudio").AddComponent<AudioManager>();
+        bare.PlayMusic(AudioManager.instance.musicAudioSource.clip);
+        Assert.Equal((0.25f, true), (bare.musicAudioSource.volume, bare.musicAudioSource.isPlaying));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // A platform where sign-in fails, as without a connection.
     class Offline : ISocialPlatform, ILocalUser
     {
