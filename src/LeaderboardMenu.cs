@@ -137,7 +137,7 @@ public class LeaderboardMenu : ScrollMenu, IMenuActive, IMenuInActive
             loadingIcon.gameObject.SetActive(false);
         }
 
-        IUserProfile user = FindUser(users, highScore.localUserScore.userID);
+        IUserProfile user = highScore.localUserScore != null ? FindUser(users, highScore.localUserScore.userID) : null;
         playerNickName.text = user != null ? user.userName : "-";
 
         if (highScore.localUserScore != null)
@@ -164,7 +164,7 @@ public class LeaderboardMenu : ScrollMenu, IMenuActive, IMenuInActive
             LeaderboardRow row = CreateRowsIfNotExist<LeaderboardRow>(leaderboardRow, rows, i, scrollRect, rowBackGroundColors);
             row.gameObject.SetActive(true);
 
-            if (highScore.scores[i].userID == highScore.localUserScore.userID)
+            if (highScore.localUserScore != null && highScore.scores[i].userID == highScore.localUserScore.userID)
             {
                 row.SetColor(selecedColor);
             }

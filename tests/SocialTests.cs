@@ -102,6 +102,41 @@ public class SocialTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A platform whose board holds a rival's score and no entry for the signed-in player.
+    class RivalOnly : ISocialPlatform, ILocalUser, ILeaderboard, IScore
+    {
+        public ILocalUser localUser => this;
+        public string userName => "Me";
+        public string id { get; set; } = "me";
+        public bool authenticated => true;
+        public void Authenticate(Action<bool> callback) { callback(true); }
+        public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { callback(new IUserProfile[0]); }
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
+        public void LoadAchievements(Action<IAchievement[]> callback) { callback(new IAchievement[0]); }
+        public void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
+        public ILeaderboard CreateLeaderboard() { return this; }
+        public void ShowAchievementsUI() { }
+        public IScore[] scores => new IScore[] { this };
+        public IScore localUserScore => null;
+        public void LoadScores(Action<bool> callback) { callback(true); }
+        public string userID => "rival";
+        public long value => 30;
+        public int rank => 1;
+    }
+
+    [Fact]
+    public void ABoardWithoutThePlayersScoreShowsDashesAndTheOtherRows()
+    {
+        using var p = new Play();
+        p.Do("wait 4", "click MessageConfirm");
+        Social.Active = new RivalOnly();
+        p.Do("click PlayHard", "click HardBoard1", "wait 1");
+        Assert.Equal(("-", "-", "--:--:--"), (p.Text("PlayerName"), p.Text("PlayerRank"), p.Text("PlayerTime")));
+        LeaderboardRow row = p.Get<LeaderboardRow>("LeaderboardRow(Clone)");
+        Assert.Equal(("1", "Player", "00:30:00"), (row.positionText.text, row.nickName.text, row.time.text));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void SocialButtonsOpenTheirAddressesCountTheShareAndTheRatePromptComesOnTheFifthStart()
     {
