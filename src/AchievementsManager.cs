@@ -131,7 +131,9 @@ public class AchievementsManager : Singleton<AchievementsManager>
             string GlobalID = SocialManager.instance.GetAchievementGlobalID(syncAch.id);
             if (GlobalID == string.Empty)
                 continue;
-            syncAch.myAchievement = achievements[achievements.FindIndex(item => item.GlobalID == GlobalID)];
+            syncAch.myAchievement = achievements.Find(item => item.GlobalID == GlobalID);
+            if (syncAch.myAchievement == null)
+                continue;
             if (Iachievements[i].completed)
             { syncAch.state = AchievementState.UNLOCKED; if (!syncAch.myAchievement.rewardClaimed) _achievementsToClaim++; }
             else if (Iachievements[i].hidden)

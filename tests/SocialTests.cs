@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using WelbeVel.Serialize;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -68,6 +69,19 @@ public class SocialTests
         Assert.Null(p.Find("ClaimBadge"));
         p.Do("click OpenAchievements", "wait 1");
         Assert.Null(p.Find("Claim"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ASavedListWithoutOneAchievementStillSyncsTheOthers()
+    {
+        using var p = new Play();
+        p.Do("wait 4");
+        // A save made before the gear achievement was added.
+        PlayerPrefs.SetString("Achievements", AchievementsManager.instance.achievements.Where(a => a.GlobalID != "gear").ToList().XmlSerializeToString());
+        using var later = new Play(p.Folder);
+        later.Do("wait 4");
+        Assert.Equal(Example.Prefabs.AchievementList.Length - 1, AchievementsManager.instance.SyncedAchievements.Count);
         Assert.Empty(EngineHost.Exceptions);
     }
 
