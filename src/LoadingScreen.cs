@@ -183,7 +183,7 @@ public class LoadingScreen : Singleton<LoadingScreen> {
     AsyncOperation async;
     /// <summary>
     /// Loads no scene. The overlay stays up until the ad's close or fail event fires. cb is added
-    /// to both events, so it runs on either outcome.
+    /// to both events, so it runs on either outcome. With no ad, cb runs at once and no overlay shows.
     /// </summary>
     public void LoadFake(System.Action cb)
     {
@@ -199,8 +199,12 @@ public class LoadingScreen : Singleton<LoadingScreen> {
             }
 
         }
-        isFakeLoading = true;
-        OverLay.SetActive(true);
+        else if (cb != null)
+        {
+            cb();
+        }
+        isFakeLoading = ad != null;
+        OverLay.SetActive(ad != null);
     }
 
     private void OnFakeLoadClose()

@@ -126,5 +126,16 @@ public class StartTests
         }
     }
 
+    [Fact]
+    public void AFakeLoadWithoutAnAdRunsItsCallbackAndLeavesNoOverlay()
+    {
+        EngineHost.Reset();
+        LoadingScreen screen = new GameObject("Loading").AddComponent<LoadingScreen>();
+        screen.OverLay = new GameObject("Overlay");
+        bool done = false;
+        screen.LoadFake(() => done = true);
+        Assert.Equal((true, false), (done, screen.OverLay.activeSelf));
+    }
+
     static string[] Loads(Play p, int mark) { return p.Log.Substring(mark).Split("ParkingGame: is loaded")[1..]; }
 }
