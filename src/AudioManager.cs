@@ -166,7 +166,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public void SetMusicVolume(float volume = 1)
     {
-        musicAudioSource.volume = volume * audioData.musicVolume;
+        musicAudioSource.volume = masterMixer != null ? volume : volume * audioData.musicVolume;
     }
     public void PlayMusic()
     {
@@ -220,6 +220,7 @@ public class AudioManager : Singleton<AudioManager>
     public void Load()
     {
         audioData = SerializeToString.XmlDeserializeFromString<AudioManagerData>(PlayerPrefs.GetString("AudioManagerData", string.Empty)) ?? audioData ?? new AudioManagerData();
+        AudioListener.volume = audioEnable ? masterVolume : 0.0f;
         ResetVolumeMixer();
     }
 

@@ -59,16 +59,16 @@ public class FreeCoinButton : MonoBehaviour, IPointerClickHandler
         {
             transform.DOScale(0.6f, animGrowTime).SetEase(Ease.InFlash).SetUpdate(true).OnComplete(() =>
             {
-                BounceAnim();
                 grow = false;
+                BounceAnim();
             });
         }
         else if (!clicked)
         {
             transform.DOScale(1.1f, animGrowTime).SetEase(Ease.OutFlash).SetUpdate(true).OnComplete(() =>
             {
-                BounceAnim();
                 grow = true;
+                BounceAnim();
             });
         }
     }

@@ -47,7 +47,7 @@ public class GameData : Singleton<GameData>
         set
         {
             _totalCoints = Mathf.Max(value, 0);
-            PlayerPrefs.SetInt("totalCoints", value);
+            PlayerPrefs.SetInt("totalCoints", _totalCoints);
             GameDataChanged();
         }
     }

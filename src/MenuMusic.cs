@@ -10,7 +10,7 @@ public class MenuMusic : MonoBehaviour
         WelbeVel.Singleton<AudioManager>.instance.PlayMusic(menuSound, 1f);
     }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         WelbeVel.Singleton<LoadingScreen>.instance.onSceneChanged -= onSceneChanged;
     }

@@ -10,12 +10,14 @@ public class SocialManager : Singleton<SocialManager>
 
     public string GetLeaderBoardID(string id)
     {
-        return LeaderBoards.Find(item => item.Global_ID == id).GetID();
+        LeaderBoard board = LeaderBoards.Find(item => item.Global_ID == id);
+        return board != null ? board.GetID() : string.Empty;
     }
 
     public string GetAchievementID(string id)
     {
-        return achievementBoard.Find(item => item.Global_ID == id).GetID();
+        LeaderBoard board = achievementBoard.Find(item => item.Global_ID == id);
+        return board != null ? board.GetID() : string.Empty;
     }
 
     public string GetAchievementGlobalID(string id)

@@ -16,7 +16,13 @@ public class TestScript : MonoBehaviour
     public void Load()
     {
         iCloudGameSaving.LoadData();
+        iCloudGameSaving.OnLoadedDataCompleted -= ShowData;
         iCloudGameSaving.OnLoadedDataCompleted += ShowData;
+    }
+
+    private void OnDestroy()
+    {
+        iCloudGameSaving.OnLoadedDataCompleted -= ShowData;
     }
 
     void ShowData()
