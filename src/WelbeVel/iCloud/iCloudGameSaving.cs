@@ -26,7 +26,7 @@ namespace WelbeVel.iCloud
         protected static void MergeDictionary(Dictionary<string, byte[]> from, Dictionary<string, byte[]> to)
         {
             Dictionary<string, byte[]> u_from = new Dictionary<string, byte[]>(from);
-            foreach (var item in to)
+            foreach (var item in new Dictionary<string, byte[]>(to))
             {
                 if (u_from.ContainsKey(item.Key))
                 {
