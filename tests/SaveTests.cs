@@ -80,6 +80,7 @@ public class SaveTests
             // Progress that another device saved to the cloud, and a key-value entry.
             iCloudGameSaving.SetInt("totalmoney", 2500);
             iCloudGameSaving.SetString("PurchasedCars", cars.XmlSerializeToString());
+            iCloudGameSaving.SetString("PlayerName", "Zoë");
             iCloudGameSaving.SaveData();
             iCloud.SetInt("best", 7);
             iCloud.SaveData();
@@ -106,6 +107,7 @@ public class SaveTests
             p.Do("wait 0.1");
             Assert.Equal("2.500", p.Get<Text>("Money").text);
             Assert.Equal(cars, GameData.instance.purchasedCars);
+            Assert.Equal("Zoë", iCloudGameSaving.GetString("PlayerName", ""));
             Assert.Empty(EngineHost.Exceptions);
         }
     }

@@ -126,7 +126,7 @@ namespace WelbeVel.iCloud
     
         public static void SetString(string key, string Value)
         {
-            SetData(key, Encoding.ASCII.GetBytes(Value));
+            SetData(key, Encoding.UTF8.GetBytes(Value));
         }
     
         public static void SetObject(string key, object Value)
@@ -176,7 +176,7 @@ namespace WelbeVel.iCloud
             {
                 try
                 {
-                    return Encoding.ASCII.GetString(instance.localdata[key]);
+                    return Encoding.UTF8.GetString(instance.localdata[key]);
                 }
                 catch
                 { return defaultValue; }
