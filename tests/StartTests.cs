@@ -45,6 +45,12 @@ public class StartTests
             p.Do("click PreviousPage", "click PlayHard", "click Back");
             Assert.Equal("Main Menu", Title(p));
             Assert.Equal(1f, Time.timeScale);
+            // A menu closed under a message box stays closed when the box goes.
+            p.Do("click PlayHard");
+            MenuManager.instance.MessageBox("Hello", MessageType.Default);
+            MenuManager.instance.CloseMenu(Example.MainMenuScene.HardPage);
+            p.Do("click MessageConfirm");
+            Assert.Equal("Main Menu", Title(p));
         }
     }
 

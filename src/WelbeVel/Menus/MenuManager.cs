@@ -219,7 +219,7 @@ namespace WelbeVel.Menus
         private void RemoveMenuFromHistory(Menu menu)
         {
             if (menusHistory.Count == 0) { return; }
-            if (menusHistory[0] == menu) { menusHistory.RemoveAt(0); }
+            menusHistory.Remove(menu);
         }
 
         protected void SetMenuState(Menu menu, bool value)
