@@ -45,6 +45,11 @@ public class StartTests
             p.Do("click PreviousPage", "click PlayHard", "click Back");
             Assert.Equal("Main Menu", Title(p));
             Assert.Equal(1f, Time.timeScale);
+            // Closing by a menu's name closes that one; a name of no menu closes none.
+            p.Do("click PlayEasy");
+            MenuManager.instance.CloseMenu("Easy Missions");
+            MenuManager.instance.CloseMenu("No Such Menu");
+            Assert.Equal("Main Menu", Title(p));
             // A menu closed under a message box stays closed when the box goes.
             p.Do("click PlayHard");
             MenuManager.instance.MessageBox("Hello", MessageType.Default);

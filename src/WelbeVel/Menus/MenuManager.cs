@@ -114,9 +114,9 @@ namespace WelbeVel.Menus
 
         public void CloseMenu(string name)
         {
-            int newIndex = 0;
+            int newIndex = -1;
             for (int i = 0; i < menus.Length; i++) {
-                if (menus[i].menu.name == name) {
+                if (menus[i].name == name) {
                     newIndex = i;
                     break;
                 }
@@ -126,7 +126,7 @@ namespace WelbeVel.Menus
 
         public void CloseMenu(int index)
         {
-            if (index >= menus.Length) { return; }
+            if (index < 0 || index >= menus.Length) { return; }
             var menu = menus[index];
             menu.menu.SetActive(false);
 
