@@ -45,7 +45,7 @@ namespace WelbeVel.iCloud
             iCloudManager.OnCloudDataReceivedAction -= OnCloudDataReceivedAction;
             if (!data.IsEmpty && data.key == "GameSaveData")
             {
-                iData = ByteArrayToObject<Dictionary<string, byte[]>>(data.bytesValue);
+                iData = ByteArrayToObject<Dictionary<string, byte[]>>(data.bytesValue) ?? iData;
                 if (OnLoadedDataCompleted != null)
                     OnLoadedDataCompleted();
             }
@@ -117,7 +117,7 @@ namespace WelbeVel.iCloud
             }
         }
 
-        public static float GetInt(string key, float defaultValue)
+        public static int GetInt(string key, int defaultValue)
         {
             if (instance.iData.ContainsKey(key))
             {
