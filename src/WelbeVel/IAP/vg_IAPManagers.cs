@@ -72,7 +72,9 @@ namespace WelbeVel.IAP
 
         public void BuyProduct(string productID)
         {
-            BuyProduct(products.FindIndex(p => p.productID == productID));
+            int index = products.FindIndex(p => p.productID == productID);
+            if (index >= 0)
+                BuyProduct(index);
         }
 
         public void BuyProduct(int index)
