@@ -36,7 +36,7 @@ public class CameraTouchPanel: MonoBehaviour, IDragHandler, IPointerDownHandler,
 
     public Quaternion GetRotation()
     {
-            force -= force * (drag * Time.deltaTime);
+            force /= 1f + drag * Time.deltaTime;
             rotation = Quaternion.Euler(0f, -force.x + rotation.eulerAngles.y, 0f);
         return rotation;
     }

@@ -40,6 +40,13 @@ public class ShopTests
         var garage = p.Get<GarageMenu>("Garage");
         p.Do("drag CarPreview 200 0", "wait 0.5");
         Assert.NotEqual(0f, garage.currentShopItem.spawnPoint.localEulerAngles.y);
+        // At 20 frames a second the turn settles too.
+        EngineHost.FrameTime = 1f / 20f;
+        p.Do("drag CarPreview 200 0", "wait 1");
+        float turned = garage.currentShopItem.spawnPoint.localEulerAngles.y;
+        p.Do("wait 1");
+        EngineHost.FrameTime = 1f / 30f;
+        Assert.Equal(turned, garage.currentShopItem.spawnPoint.localEulerAngles.y, 1);
 
         p.Do("click BuyCar");
         Assert.Equal("Do you want to spend $3000", p.Text("BuyCarQuestion/Message"));
