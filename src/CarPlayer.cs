@@ -215,7 +215,7 @@ public class CarPlayer : MonoBehaviour {
         //find the camera
         for (int i = 0; i < cameraSettings.Length; i++) {
             if (cameraSettings[i].camType == camType) {
-                currentCamera = (int)camType;
+                currentCamera = i;
                 SetCamera();
                 break;
             }

@@ -54,6 +54,11 @@ public class MissionTests
         Assert.Same(Car.cameraSettings[(int)CarPlayer.CamPos.Front].target, Camera.main.GetComponent<CarCameras>().target);
         Assert.NotNull(p.Find("CameraTop"));
         Assert.Null(p.Find("CameraFront"));
+
+        // A car whose settings hold only the top and back cameras, in that order.
+        Car.cameraSettings = new[] { Car.cameraSettings[2], Car.cameraSettings[0] };
+        p.Do("click CameraTop");
+        Assert.Same(Car.cameraSettings[0].target, Camera.main.GetComponent<CarCameras>().target);
     }
 
     [Fact]
