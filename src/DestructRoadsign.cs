@@ -10,14 +10,14 @@ public class DestructRoadsign : Destructible
     {
         base.Start();
 
-        if (lightObject != null)
-        {
-            lightObject.SetActive(lightActive);
-        }
-
         if (lightObject == null && transform.childCount>0 && transform.GetChild(0).childCount>0)
         {
             lightObject = transform.GetChild(0).GetChild(0).gameObject;
+        }
+
+        if (lightObject != null)
+        {
+            lightObject.SetActive(lightActive);
         }
     }
 

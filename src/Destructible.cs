@@ -17,10 +17,10 @@ public class Destructible : MonoBehaviour {
     {
         if (GetComponent<Rigidbody>()) {
             myRigidbody = GetComponent<Rigidbody>();
+            myRigidbody.useGravity = true;
+            myRigidbody.Sleep();
         }
 
-        myRigidbody.useGravity = true;
-        myRigidbody.Sleep();
         audio = GetComponent<AudioSource>();
     }
     

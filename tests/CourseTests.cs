@@ -15,9 +15,13 @@ public class CourseTests
             GameObject rockWarning = GameManager.instance.rockSlide, goatWarning = GameManager.instance.goatWarning;
             var cone = p.Get<DestructCone>("Cone");
             var sign = p.Get<DestructRoadsign>("RoadSign");
-            GameObject light = p.Find("SignLight"), hill = p.Find("HillLeft");
+            GameObject light = sign.lightObject, hill = p.Find("HillLeft");
             var floors = new[] { "Floor1", "Floor2", "Floor3" }.Select(p.Get<MirrorReflectionCustom>).ToArray();
             RunningAnimal[] goats = Object.FindObjectsOfType<RunningAnimal>();
+            // The sign's light, found under it, is off as lightActive says; a sign placed without a rigidbody wakes too.
+            Assert.False(light.activeSelf);
+            new GameObject("BareSign").AddComponent<DestructRoadsign>();
+            Assert.Empty(EngineHost.Exceptions);
             var seen = new HashSet<string>();
             string log = "";
             // Steps 0.1 s at a time and notes what the course shows.
@@ -47,7 +51,7 @@ public class CourseTests
             Assert.Equal(1, cone.GetComponent<AudioSource>().oneShotCount);
             Assert.Equal(car.maxHealth - 1, car.health);
 
-            // A swerve left into the road sign puts its light out, and one back along the road.
+            // A swerve left into the road sign knocks it down with its light out, and one back along the road.
             p.Do("drag Wheel -300 0");
             Drive(0.8);
             p.Do("up Wheel");
