@@ -109,7 +109,8 @@ public class TimerUI : MonoBehaviour {
     {
         isOnComplete = false;
         _time = time;
-        _startTime = time;
+        if (!enable)
+            _startTime = time;
         timeText.text = FormatedTimeString(time);
     }
 

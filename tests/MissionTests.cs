@@ -59,6 +59,10 @@ public class MissionTests
         Car.cameraSettings = new[] { Car.cameraSettings[2], Car.cameraSettings[0] };
         p.Do("click CameraTop");
         Assert.Same(Car.cameraSettings[0].target, Camera.main.GetComponent<CarCameras>().target);
+
+        // A reset puts the timer back to the mission's time.
+        GameHud.instance.timerUI.ResetTimer();
+        Assert.Equal(GameManager.instance.currentMissions.missionTime, GameHud.instance.timerUI.time);
     }
 
     [Fact]
