@@ -5,7 +5,7 @@ public class BreakButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (GameData.instance != null && GameManager.instance.currentCar != null)
+        if (GameManager.instance != null && GameManager.instance.currentCar != null)
             GameManager.instance.currentCar.axisCarController.inputBrake = 1f;
     }
 

@@ -138,6 +138,7 @@ public class CarPlayer : MonoBehaviour {
             return;
         }
         if (gotDamage || disableDamage) return;
+        if (collision.relativeVelocity.magnitude < damageMinVelocity) return;
         gotDamage = true;
         SetDamage(damageHitCost);
     }

@@ -26,7 +26,7 @@ public class DestructCone : Destructible
     {
         base.OnCollisionEnter(coll);
 
-        if (coll.gameObject.tag == "Car_Coll")
+        if (coll.gameObject.tag == "Car_Coll" && warningIcon != null)
         {
             warningIcon.DOKill();
 
@@ -52,7 +52,7 @@ public class DestructCone : Destructible
     {
         base.OnTriggerExit(coll);
         
-        if (coll.tag == "Car" && !destroyed)
+        if (coll.tag == "Car" && !destroyed && warningIcon != null)
         {
             GoDown();
         }
@@ -101,6 +101,7 @@ public class DestructCone : Destructible
 
             if (!isUp)
             {
+            warningIcon.DOKill();
             tween = this.warningIcon.transform
                 .DOMove(new Vector3(endPos.x, endPos.y, endPos.z), animMoveTime).SetEase(Ease.OutBounce)
                 .OnStart(()=>

@@ -186,6 +186,8 @@ public class ParkSpot : MonoBehaviour
                 timer.gameObject.SetActive(true); // use timer if shift is in P
                 timer.StartTimer();
             }
+
+            GameHud.instance.ToggleCameraHelp(false);
         }
         else
         {
@@ -197,8 +199,6 @@ public class ParkSpot : MonoBehaviour
             GameHud.instance.SetGearShiftArrow(0);
             GameHud.instance.ToggleCameraHelp(true);
         }
-        
-        GameHud.instance.ToggleCameraHelp(false);
     }
 
     /// <summary>
