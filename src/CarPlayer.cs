@@ -138,6 +138,7 @@ public class CarPlayer : MonoBehaviour {
             return;
         }
         if (gotDamage || disableDamage) return;
+        if (collision.relativeVelocity.magnitude < damageMinVelocity) return;
         gotDamage = true;
         SetDamage(damageHitCost);
     }
@@ -215,7 +216,7 @@ public class CarPlayer : MonoBehaviour {
         //find the camera
         for (int i = 0; i < cameraSettings.Length; i++) {
             if (cameraSettings[i].camType == camType) {
-                currentCamera = (int)camType;
+                currentCamera = i;
                 SetCamera();
                 break;
             }
