@@ -579,6 +579,7 @@ public class Passengers : MonoBehaviour {
 
 			currentSeat.passenger = null;
 			currentCar = null;
+			currentDoor = null;
 
 			if (spawnInfo != null) {
 				spawnInfo.spawn.AttachPassengersToSpawn (spawnInfo, this);

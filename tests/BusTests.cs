@@ -85,6 +85,10 @@ public class BusTests
         AISpawn arrival = p.Get<AISpawn>("ArrivalArea");
         Assert.Equal(seated.OrderBy(s => s.GetInstanceID()), arrival.GetPassengers().OrderBy(s => s.GetInstanceID()));
         Assert.Equal(1, Current.currentParkSpotIndex);
+        // Out of P as the last ones walk off: the doors close behind them and they still reach the waiting area.
+        p.Do("slide GearSlider 3");
+        Until(p, () => seated.All(s => s.state.currentState == Passengers.State.Waiting));
+        p.Do("slide GearSlider 0");
         Until(p, () => GameManager.instance.state.currentState == GameManager.GameState.GameOver);
         Assert.Equal(2, Current.currentParkSpotIndex);
         Assert.Equal(1000, GameData.instance.totalmoney);
