@@ -59,7 +59,7 @@ public class BusParkTimer : ParkTimer
         switch (busPlayer.busState)
         {
             case BusPlayer.BusState.LoadPassengers:
-                fillAmount = (float)count / (b.AiSpawn.total - 1);
+                fillAmount = b.AiSpawn.total > 1 ? (float)count / (b.AiSpawn.total - 1) : 1;
                 spritesIndex = Mathf.RoundToInt(fillAmount * (timeSprites.Length - 2));
                 count++;
                 image.sprite = timeSprites[spritesIndex];

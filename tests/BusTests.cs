@@ -123,6 +123,17 @@ public class BusTests
     }
 
     [Fact]
+    public void PassengerCountingTimerCompletesForALonePassenger()
+    {
+        using Play p = Start(Bus, "EasyMission3", () => ((BusStop)LevelManager.instance.levelMissionsEasy[1].missions[0].parkSpot[0]).AiSpawn.total = 1);
+        ((BusParkTimer)GameHud.instance.parkTimer).countPassengers = true;
+        Drive(p, 3, 3.8f, 1.5f);
+        p.Do("slide GearSlider 0");
+        Until(p, () => Current.currentParkSpotIndex == 1);
+        Assert.Equal(1, ((BusPlayer)GameManager.instance.currentCar).TotalPassengersInBus());
+    }
+
+    [Fact]
     public void TruckTowsItsTrailerWhichTakesHitsRewindsAndParks()
     {
         using Play p = Start(Truck, "EasyMission4");
