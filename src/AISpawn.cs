@@ -74,7 +74,7 @@ public class AISpawn : MonoBehaviour
     {
         if (passengers.spawnInfo != null && passengers.spawnInfo.spawn != this && passengers.spawnInfo != spawnInfo)
         {
-            spawnInfo.spawn.DetachPassengersFromSpawn(passengers);
+            passengers.spawnInfo.spawn.DetachPassengersFromSpawn(passengers);
         }
 
         spawnInfo.passenger = passengers;
@@ -115,7 +115,7 @@ public class AISpawn : MonoBehaviour
             {
                 for (int j = 0; j < passengersDestination.Count; j++)
                 {
-                    if (passengersDestination[j].amount + j * i >= i)
+                    if (passengersDestination.Take(j + 1).Sum(d => d.amount) > i)
                     {
                         spawnInfo.passenger.destination = passengersDestination[j].destination;
                         break;

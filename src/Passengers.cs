@@ -257,10 +257,14 @@ public class Passengers : MonoBehaviour {
 			return;
 		}
 
-		// Not yet parented to the seats, so the passenger is still outside and returns to the
-		// spawn.
+		// Not yet parented to the seats, so the passenger is still outside, gives its seat back and
+		// returns to the spawn.
 		if (currentCar.passengerSeatsParent != transform.parent) {
 
+			currentSeat.passenger = null;
+			currentCar = null;
+			currentDoor = null;
+			currentSeat = null;
 			MoveTo (spawnInfo.position, State.Waiting);
 			return;
 		}

@@ -134,6 +134,34 @@ public class BusTests
     }
 
     [Fact]
+    public void WaitingAreaSharesPassengersAmongDestinationsAndLetsThemGo()
+    {
+        using Play p = Start(Bus, "EasyMission3");
+        var bus = (BusPlayer)GameManager.instance.currentCar;
+        AISpawn waiting = p.Get<AISpawn>("WaitingArea"), arrival = ((BusStop)Current.parkSpot[1]).AiSpawn;
+        waiting.passengersDestination.Add(new AISpawn.PassengersDestination { destination = arrival, amount = 2 });
+        waiting.passengersDestination.Add(new AISpawn.PassengersDestination { destination = waiting, amount = 3 });
+        waiting.enabled = false;
+        waiting.enabled = true;
+        Assert.Equal(2, waiting.GetPassengers().Count(w => w.destination == arrival));
+        Assert.Equal(3, waiting.GetPassengers().Count(w => w.destination == waiting));
+
+        // Handed to another spawn, a passenger leaves the one it waited at.
+        Passengers moved = waiting.GetPassengers()[0];
+        arrival.AttachPassengersToSpawn(arrival.CreateSpawnInfo(), moved);
+        Assert.DoesNotContain(moved, waiting.GetPassengers());
+
+        // Told to get off while still walking to the door, a passenger gives its seat back.
+        Drive(p, 3, 3.8f, 1.5f);
+        p.Do("slide GearSlider 0");
+        Until(p, () => waiting.GetPassengers().Any(w => w.currentCar != null));
+        Passengers walker = waiting.GetPassengers().First(w => w.currentCar != null);
+        walker.ExitBus(arrival.CreateSpawnInfo(), 0, true);
+        Assert.Null(walker.currentCar);
+        Assert.Equal(1, bus.AvailableSeats());
+    }
+
+    [Fact]
     public void TruckTowsItsTrailerWhichTakesHitsRewindsAndParks()
     {
         using Play p = Start(Truck, "EasyMission4");
