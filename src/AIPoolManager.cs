@@ -19,6 +19,7 @@ public class AIPoolManager : Singleton<AIPoolManager>
             if(passengersPool[i] == null)
             {
                 passengersPool[i] = CreatePassenger();
+                passengersPool.RemoveAt(passengersPool.Count - 1);
             } else
             {
                 RemovePassenger(passengersPool[i]);

@@ -277,6 +277,7 @@ public class Passengers : MonoBehaviour {
 
 
 		BusPlayer.Door door = currentCar.GetNearestDoor (myTransform.position);
+		currentDoor = door;
 
 		List<Vector3> tempPath = new List<Vector3> ();
 		// Unlike boarding, door.path[0] is included, so the walk can end outside the door.
@@ -368,10 +369,10 @@ public class Passengers : MonoBehaviour {
 
 		if ((fallowPassenger != null) && (spawnInfo != null)) {
 			
-			// Once the leader is boarding or seated, board straight away.
+			// Once the leader is boarding or seated, walk to the door entry and board.
 			if ((fallowPassenger.state.currentState == State.EnterBus) || (fallowPassenger.state.currentState == State.Sitting)) {
 
-				SetState (Passengers.State.EnterBus);
+				MoveTo (moveToTransform, State.EnterBus);
 			} else if (!UtilityFunctions.PointInPlane(spawnInfo.spawn.GetBoxMaterix(), spawnInfo.spawn.size, fallowPassenger.transform.position)){
 				SetState (Passengers.State.FallowPassenger);
 			}
