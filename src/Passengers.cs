@@ -257,10 +257,14 @@ public class Passengers : MonoBehaviour {
 			return;
 		}
 
-		// Not yet parented to the seats, so the passenger is still outside and returns to the
-		// spawn.
+		// Not yet parented to the seats, so the passenger is still outside, gives its seat back and
+		// returns to the spawn.
 		if (currentCar.passengerSeatsParent != transform.parent) {
 
+			currentSeat.passenger = null;
+			currentCar = null;
+			currentDoor = null;
+			currentSeat = null;
 			MoveTo (spawnInfo.position, State.Waiting);
 			return;
 		}
@@ -273,6 +277,7 @@ public class Passengers : MonoBehaviour {
 
 
 		BusPlayer.Door door = currentCar.GetNearestDoor (myTransform.position);
+		currentDoor = door;
 
 		List<Vector3> tempPath = new List<Vector3> ();
 		// Unlike boarding, door.path[0] is included, so the walk can end outside the door.
@@ -364,10 +369,10 @@ public class Passengers : MonoBehaviour {
 
 		if ((fallowPassenger != null) && (spawnInfo != null)) {
 			
-			// Once the leader is boarding or seated, board straight away.
+			// Once the leader is boarding or seated, walk to the door entry and board.
 			if ((fallowPassenger.state.currentState == State.EnterBus) || (fallowPassenger.state.currentState == State.Sitting)) {
 
-				SetState (Passengers.State.EnterBus);
+				MoveTo (moveToTransform, State.EnterBus);
 			} else if (!UtilityFunctions.PointInPlane(spawnInfo.spawn.GetBoxMaterix(), spawnInfo.spawn.size, fallowPassenger.transform.position)){
 				SetState (Passengers.State.FallowPassenger);
 			}
@@ -579,6 +584,7 @@ public class Passengers : MonoBehaviour {
 
 			currentSeat.passenger = null;
 			currentCar = null;
+			currentDoor = null;
 
 			if (spawnInfo != null) {
 				spawnInfo.spawn.AttachPassengersToSpawn (spawnInfo, this);

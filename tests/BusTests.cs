@@ -85,6 +85,10 @@ public class BusTests
         AISpawn arrival = p.Get<AISpawn>("ArrivalArea");
         Assert.Equal(seated.OrderBy(s => s.GetInstanceID()), arrival.GetPassengers().OrderBy(s => s.GetInstanceID()));
         Assert.Equal(1, Current.currentParkSpotIndex);
+        // Out of P as the last ones walk off: the doors close behind them and they still reach the waiting area.
+        p.Do("slide GearSlider 3");
+        Until(p, () => seated.All(s => s.state.currentState == Passengers.State.Waiting));
+        p.Do("slide GearSlider 0");
         Until(p, () => GameManager.instance.state.currentState == GameManager.GameState.GameOver);
         Assert.Equal(2, Current.currentParkSpotIndex);
         Assert.Equal(1000, GameData.instance.totalmoney);
@@ -116,6 +120,45 @@ public class BusTests
         p.Do("slide GearSlider 0");
         Until(p, () => ((BusPlayer)GameManager.instance.currentCar).TotalPassengersInBus() == 4);
         Assert.Equal(1000, Current.reward);
+    }
+
+    [Fact]
+    public void PassengerCountingTimerCompletesForALonePassenger()
+    {
+        using Play p = Start(Bus, "EasyMission3", () => ((BusStop)LevelManager.instance.levelMissionsEasy[1].missions[0].parkSpot[0]).AiSpawn.total = 1);
+        ((BusParkTimer)GameHud.instance.parkTimer).countPassengers = true;
+        Drive(p, 3, 3.8f, 1.5f);
+        p.Do("slide GearSlider 0");
+        Until(p, () => Current.currentParkSpotIndex == 1);
+        Assert.Equal(1, ((BusPlayer)GameManager.instance.currentCar).TotalPassengersInBus());
+    }
+
+    [Fact]
+    public void WaitingAreaSharesPassengersAmongDestinationsAndLetsThemGo()
+    {
+        using Play p = Start(Bus, "EasyMission3");
+        var bus = (BusPlayer)GameManager.instance.currentCar;
+        AISpawn waiting = p.Get<AISpawn>("WaitingArea"), arrival = ((BusStop)Current.parkSpot[1]).AiSpawn;
+        waiting.passengersDestination.Add(new AISpawn.PassengersDestination { destination = arrival, amount = 2 });
+        waiting.passengersDestination.Add(new AISpawn.PassengersDestination { destination = waiting, amount = 3 });
+        waiting.enabled = false;
+        waiting.enabled = true;
+        Assert.Equal(2, waiting.GetPassengers().Count(w => w.destination == arrival));
+        Assert.Equal(3, waiting.GetPassengers().Count(w => w.destination == waiting));
+
+        // Handed to another spawn, a passenger leaves the one it waited at.
+        Passengers moved = waiting.GetPassengers()[0];
+        arrival.AttachPassengersToSpawn(arrival.CreateSpawnInfo(), moved);
+        Assert.DoesNotContain(moved, waiting.GetPassengers());
+
+        // Told to get off while still walking to the door, a passenger gives its seat back.
+        Drive(p, 3, 3.8f, 1.5f);
+        p.Do("slide GearSlider 0");
+        Until(p, () => waiting.GetPassengers().Any(w => w.currentCar != null));
+        Passengers walker = waiting.GetPassengers().First(w => w.currentCar != null);
+        walker.ExitBus(arrival.CreateSpawnInfo(), 0, true);
+        Assert.Null(walker.currentCar);
+        Assert.Equal(1, bus.AvailableSeats());
     }
 
     [Fact]
