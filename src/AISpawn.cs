@@ -173,7 +173,7 @@ public class AISpawn : MonoBehaviour
         for (int i = 0; i < collidingSpawns.Count; i++)
         {
             Vector3 direction = Vector3.Normalize(spawnInfo.position - collidingSpawns[i]);
-            sum += direction / (float)collidingSpawns.Count;
+            sum += direction / collidingSpawns.Count;
 
             Vector3 closestPointInLine = new Vector3();
             if (i + 1 < collidingSpawns.Count)

@@ -256,7 +256,7 @@ public class BusPlayer : CarPlayer
 
         for (int i = 0; i < remaininformation.Count; i++)
         {
-            remaininformation[i].passenger.ExitBus(spawnInfos[i].spawnInfo, (float)i * .25f, unloadAll);
+            remaininformation[i].passenger.ExitBus(spawnInfos[i].spawnInfo, i * .25f, unloadAll);
         }
 
         busState = BusState.UnloadPassengers;

@@ -49,7 +49,7 @@ public class Mission : MonoBehaviour {
         //Destroy player's car if the car is being reused. aka dump level
         if (GameManager.instance.currentCar != null) Destroy(GameManager.instance.currentCar.gameObject);
 
-        GameManager.instance.currentCar = (CarPlayer)Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber], spawnPoint.transform.position, spawnPoint.transform.rotation);
+        GameManager.instance.currentCar = Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber], spawnPoint.transform.position, spawnPoint.transform.rotation);
         
         GameManager.instance.currentCar.SetCamera(); //This should always be below all adding/setting up car/trailer a new instance will be used if it is needed later
     }

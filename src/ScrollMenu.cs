@@ -59,7 +59,7 @@ public class ScrollMenu : MonoBehaviour {
     public T CreateRow<T>(T rowObject, float offset, int index, ScrollRect scrollRect, Color[] rowBackGroundColors) where T : RowMenuItem
     {
         // Instantiate Object
-        T spawnedRow = Instantiate(rowObject) as T;
+        T spawnedRow = Instantiate(rowObject);
         // assign parent
         spawnedRow.transform.SetParent(scrollRect.content);
         // set position

@@ -74,9 +74,9 @@ public class StateMachine<T> where T : struct, IConvertible
 
         for (int eIndex = 0; eIndex < enumNames.Length; eIndex++)
         {
-            StartState[eIndex] = (Action)ConfigureDelegate("Begin_" + enumNames[eIndex]);
-            UpdateState[eIndex] = (Action)ConfigureDelegate("Update_" + enumNames[eIndex]);
-            EndState[eIndex] = (Action)ConfigureDelegate("End_" + enumNames[eIndex]);
+            StartState[eIndex] = ConfigureDelegate("Begin_" + enumNames[eIndex]);
+            UpdateState[eIndex] = ConfigureDelegate("Update_" + enumNames[eIndex]);
+            EndState[eIndex] = ConfigureDelegate("End_" + enumNames[eIndex]);
         }
     }
 

@@ -138,7 +138,7 @@ public class TimerUI : MonoBehaviour {
             {
                 // set a color
                 int index = recordColors.Length - 1;
-                index = Mathf.Clamp(Mathf.RoundToInt((float)_time / _recordTime * index), 0, index);
+                index = Mathf.Clamp(Mathf.RoundToInt(_time / _recordTime * index), 0, index);
                 timeText.color = recordColors[index];
             }
             // if time is graterthan record or playing first round
