@@ -19,7 +19,7 @@ public class FreeCoinButton : MonoBehaviour, IPointerClickHandler
     void Start()
     {
         startPos = transform.localPosition;
-        size = new Vector3(1, 1, 1);
+        size = Vector3.one;
         parent = transform.parent.transform;
     }
 

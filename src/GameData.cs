@@ -101,7 +101,7 @@ public class GameData : Singleton<GameData>
 
     public bool LastTimeFreeCoin()
     {
-        if (randomCoinDate + 36000000000 < DateTime.Now.ToFileTime() && totalCoins < 80)
+        if (randomCoinDate + TimeSpan.TicksPerHour < DateTime.Now.ToFileTime() && totalCoins < 80)
             return true;
 
         return false;

@@ -139,10 +139,10 @@ public class Passengers : MonoBehaviour {
 
 		emotionIcon.sprite = image;
 		// Jumps to the local origin with power 5, one jump, over 2 seconds, then hides the icon.
-		emotionIcon.transform.DOLocalJump (new Vector3 (0, 0, 0), 5, 1, 2).OnComplete (DisableEmote);
+		emotionIcon.transform.DOLocalJump (Vector3.zero, 5, 1, 2).OnComplete (DisableEmote);
 
 		// Resets the icon to fully opaque.
-		emotionIcon.color = new Color (1, 1, 1, 1);
+		emotionIcon.color = Color.white;
 	}
 
 	void DisableEmote()
