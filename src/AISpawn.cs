@@ -203,8 +203,7 @@ public class AISpawn : MonoBehaviour
     {
         Vector3 pos = transform.position;
         pos.y++;
-        Matrix4x4 transMatrix = Matrix4x4.TRS(pos, transform.rotation, Vector3.one);
-        return transMatrix;
+        return Matrix4x4.TRS(pos, transform.rotation, Vector3.one);
     }
 
     private void OnDrawGizmos()

@@ -7,8 +7,6 @@ public class BusStop : ParkSpot
 
     public float parkTimerDelay = 2f;
 
-    public BusStop() { }
-
     protected override void GoodParked(Collider other)
     {
         base.GoodParked(other);

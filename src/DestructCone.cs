@@ -89,7 +89,7 @@ public class DestructCone : Destructible
     {
         isUp = !isUp;
         
-        tween = warningIcon.transform.DOMove(new Vector3(startPos.x, startPos.y, startPos.z), animMoveTime)
+        tween = warningIcon.transform.DOMove(startPos, animMoveTime)
             .SetEase(Ease.OutBounce).OnComplete(ResetIcon)
             .OnStart(()=>{warningIcon.DOScale(0, animMoveTime);});
     }
@@ -103,7 +103,7 @@ public class DestructCone : Destructible
             {
             warningIcon.DOKill();
             tween = this.warningIcon.transform
-                .DOMove(new Vector3(endPos.x, endPos.y, endPos.z), animMoveTime).SetEase(Ease.OutBounce)
+                .DOMove(endPos, animMoveTime).SetEase(Ease.OutBounce)
                 .OnStart(()=>
                 {
                     isUp = true;

@@ -41,8 +41,7 @@ public class GearShift : MonoBehaviour
 
     private void onValueChanged(float value)
     {
-        int val = Mathf.RoundToInt(value);
-        onValueChanged(val);
+        onValueChanged(Mathf.RoundToInt(value));
     }
 
     void onValueChanged(int value)

@@ -44,11 +44,9 @@ namespace WelbeVel.Serialize
             try
             {
                 XmlSerializer serializer = new XmlSerializer(type);
-                object result = null;
 
                 TextReader reader = new StringReader(objectData);
-                result = serializer.Deserialize(reader);
-                return result;
+                return serializer.Deserialize(reader);
             }
             catch
             {

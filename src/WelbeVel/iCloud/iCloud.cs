@@ -182,8 +182,7 @@ namespace WelbeVel.iCloud
                 binForm.Binder = new SaveDataBinder();
                 memStream.Write(arrBytes, 0, arrBytes.Length);
                 memStream.Seek(0, SeekOrigin.Begin);
-                var obj = binForm.Deserialize(memStream);
-                return obj;
+                return binForm.Deserialize(memStream);
             }
             catch
             {
