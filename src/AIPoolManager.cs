@@ -43,8 +43,8 @@ public class AIPoolManager : Singleton<AIPoolManager>
 
     private Passengers CreatePassenger()
     {
-        var num = Mathf.RoundToInt(Random.Range(0, GameData.instance.AllPassengers.Count));
-        GameObject p = Instantiate(GameData.instance.AllPassengers[num].gameObject);
+        var index = Mathf.RoundToInt(Random.Range(0, GameData.instance.AllPassengers.Count));
+        GameObject p = Instantiate(GameData.instance.AllPassengers[index].gameObject);
         p.transform.parent = transform;
         p.transform.position = Vector3.zero;
         p.transform.rotation = Quaternion.identity;

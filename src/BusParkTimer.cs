@@ -52,14 +52,14 @@ public class BusParkTimer : ParkTimer
 
     protected virtual void Counter()
     {
-        BusStop b = (BusStop)GameManager.instance.currentMissions.currentParkSpot;
+        BusStop busStop = (BusStop)GameManager.instance.currentMissions.currentParkSpot;
         float fillAmount = 0;
         int spritesIndex = 0;
 
         switch (busPlayer.busState)
         {
             case BusPlayer.BusState.LoadPassengers:
-                fillAmount = b.AiSpawn.total > 1 ? (float)count / (b.AiSpawn.total - 1) : 1;
+                fillAmount = busStop.AiSpawn.total > 1 ? (float)count / (busStop.AiSpawn.total - 1) : 1;
                 spritesIndex = Mathf.RoundToInt(fillAmount * (timeSprites.Length - 2));
                 count++;
                 image.sprite = timeSprites[spritesIndex];

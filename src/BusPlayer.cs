@@ -403,8 +403,8 @@ public class BusPlayer : CarPlayer
             return null;
         }
 
-        var num = Mathf.RoundToInt(UnityEngine.Random.Range(0, freeSeats.Count));
-        return freeSeats[num];
+        var index = Mathf.RoundToInt(UnityEngine.Random.Range(0, freeSeats.Count));
+        return freeSeats[index];
     }
 
     #endregion

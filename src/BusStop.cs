@@ -13,15 +13,15 @@ public class BusStop : ParkSpot
 
         timer.delay = parkTimerDelay;
 
-        BusPlayer busOutput = other.GetComponentInParent<BusPlayer>();
+        BusPlayer busPlayer = other.GetComponentInParent<BusPlayer>();
 
         if (enterBus)
         {
-            busOutput.LoadPassengers(AiSpawn.GetPassengers());
+            busPlayer.LoadPassengers(AiSpawn.GetPassengers());
         }
         else
         {
-            busOutput.UnLoadPassengers(AiSpawn);
+            busPlayer.UnLoadPassengers(AiSpawn);
         }
     }
 
@@ -29,15 +29,15 @@ public class BusStop : ParkSpot
     {
         base.BadParked(other, wrongDirection);
 
-        BusPlayer busOutput = other.GetComponentInParent<BusPlayer>();
+        BusPlayer busPlayer = other.GetComponentInParent<BusPlayer>();
 
         if (enterBus)
         {
-            busOutput.CancelLoadPassengers();
+            busPlayer.CancelLoadPassengers();
         }
         else
         {
-            busOutput.CancelUnLoadPassengers();
+            busPlayer.CancelUnLoadPassengers();
         }
     }
 

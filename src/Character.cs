@@ -18,8 +18,8 @@ public class Character : MonoBehaviour {
 
 	void SetRandomIdle(){
 		// totalIdles is 1, so this picks 0 or 1, e.g. a value of 0.4 gives 0 and 0.6 gives 1.
-		int a = Mathf.RoundToInt (Random.value *  totalIdles);
-		anim.SetInteger ("IdleState", a);
+		int idleState = Mathf.RoundToInt (Random.value *  totalIdles);
+		anim.SetInteger ("IdleState", idleState);
 	}
 
 	public void SetMoveState(MoveState state){

@@ -678,9 +678,9 @@ public class Passengers : MonoBehaviour {
 
 
 	void SetRandomIdleAnimtion(){
-		int a = Mathf.RoundToInt (UnityEngine.Random.value * totalIdles);
+		int idleState = Mathf.RoundToInt (UnityEngine.Random.value * totalIdles);
 
-		animator.SetInteger("IdleState", a);
+		animator.SetInteger("IdleState", idleState);
 
 		float randomAnimationOffset = UnityEngine.Random.Range (0f, 1f);
 		// Both idle states start at the same normalized time on layer 0.

@@ -18,9 +18,9 @@ public class RandomTexture : MonoBehaviour {
 	}
 
 	void SetRandomTexture () {
-		// The int overload excludes the maximum, so a is a valid index, provided textures is not
+		// The int overload excludes the maximum, so index is valid, provided textures is not
 		// empty.
-		int a = Mathf.RoundToInt(Random.Range (0, textures.Length));
-        mat.SetTexture("_MainTex", textures[a]);
+		int index = Mathf.RoundToInt(Random.Range (0, textures.Length));
+        mat.SetTexture("_MainTex", textures[index]);
 	}
 }
