@@ -106,7 +106,7 @@ public class AISpawn : MonoBehaviour
     {
         for (int i = 0; i < value; i++)
         {
-            SpawnInfo spawnInfo = AttachPassengersToSpawn(CreateSpawnInfo(), WelbeVel.Singleton<AIPoolManager>.instance.GetPassenger());
+            SpawnInfo spawnInfo = AttachPassengersToSpawn(CreateSpawnInfo(), AIPoolManager.instance.GetPassenger());
             
             spawnInfo.passenger.transform.position = spawnInfo.position;
             spawnInfo.passenger.transform.rotation = spawnInfo.rotation;
@@ -131,9 +131,9 @@ public class AISpawn : MonoBehaviour
         {
             SpawnInfo spawnInfo = spawnList[i];
 
-            if (WelbeVel.Singleton<AIPoolManager>.instance != null)
+            if (AIPoolManager.instance != null)
             {
-                WelbeVel.Singleton<AIPoolManager>.instance.RemovePassenger(spawnInfo.passenger);
+                AIPoolManager.instance.RemovePassenger(spawnInfo.passenger);
                 spawnInfo.passenger.spawnInfo = null;
             }
         }

@@ -24,7 +24,7 @@ public class IAPCoinsProductButton : vg_IAPProductButton
     {
         var menu = MenuManager.instance.OpenMenu(productPurchaseMessage).menu.GetComponent<MessageMenu>();
         menu.text.text = "You have received " + coins + " rewind";
-        Singleton<AchievementsManager>.instance.ProgressAchievement(AchievementsManager.AchievementsType.BuyIAP, 1);
-        Singleton<GameData>.instance.totalCoins += coins;
+        AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.BuyIAP, 1);
+        GameData.instance.totalCoins += coins;
     }
 }

@@ -17,10 +17,10 @@ public class IAPManagers : vg_IAPManagers
     protected override void ProductPurchase(IAPProduct product)
     {
         base.ProductPurchase(product);
-        Singleton<GameData>.instance.noAds = true;
+        GameData.instance.noAds = true;
         LoadingScreen.instance.EnableAd = false;
 
         MenuManager.instance.MessageBox("Do you like to rate this game", MessageType.RateMe);
-        Singleton<GameData>.instance.Save();
+        GameData.instance.Save();
     }
 }

@@ -25,7 +25,7 @@ public class IAPMoneyProductButton : vg_IAPProductButton
     {
         var menu = MenuManager.instance.OpenMenu(productPurchaseMessage).menu.GetComponent<MessageMenu>();
         menu.text.text = "You have received $" + money;
-        Singleton<AchievementsManager>.instance.ProgressAchievement(AchievementsManager.AchievementsType.BuyIAP, 1);
-        Singleton<GameData>.instance.AddMoney(money);
+        AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.BuyIAP, 1);
+        GameData.instance.AddMoney(money);
     }
 }

@@ -6,17 +6,17 @@ public class MenuMusic : MonoBehaviour
 
     private void Start()
     {
-        WelbeVel.Singleton<LoadingScreen>.instance.onSceneChanged += onSceneChanged;
-        WelbeVel.Singleton<AudioManager>.instance.PlayMusic(menuSound, 1f);
+        LoadingScreen.instance.onSceneChanged += onSceneChanged;
+        AudioManager.instance.PlayMusic(menuSound, 1f);
     }
 
     private void OnDestroy()
     {
-        WelbeVel.Singleton<LoadingScreen>.instance.onSceneChanged -= onSceneChanged;
+        LoadingScreen.instance.onSceneChanged -= onSceneChanged;
     }
 
     private void onSceneChanged(string sceneName)
     {
-        WelbeVel.Singleton<AudioManager>.instance.StopMusic();
+        AudioManager.instance.StopMusic();
     }
 }

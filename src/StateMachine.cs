@@ -8,13 +8,13 @@ using System.Reflection;
 /// </summary>
 public class StateMachine<T> where T : struct, IConvertible 
 {
-    public StateMachine(object className)
+    public StateMachine(object owner)
     {
         if (!typeof(T).IsEnum)
         {
             throw new ArgumentException("T must be an enumerated type");
         }
-        stateClass = className;
+        stateClass = owner;
         CreateDelegate();
     }
 

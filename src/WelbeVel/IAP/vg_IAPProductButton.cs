@@ -34,7 +34,7 @@ namespace WelbeVel.IAP
 
         protected virtual void Awake()
         {
-            var instance = Singleton<vg_IAPManagers>.instance;
+            var instance = vg_IAPManagers.instance;
             if (instance == null || IAPProduct == null)
                 return;
 
@@ -52,7 +52,7 @@ namespace WelbeVel.IAP
             if (IAPProduct != null && !onClick)
             {
                 onClick = true;
-                Singleton<vg_IAPManagers>.instance.BuyProduct(IAPProduct);
+                vg_IAPManagers.instance.BuyProduct(IAPProduct);
             }
         }
 

@@ -58,7 +58,7 @@ namespace WelbeVel.iCloud
 
         public static void LoadData()
         {
-            iCloudManager.OnCloudDataReceivedAction += Singleton<iCloud>.instance.OnCloudDataReceivedAction;
+            iCloudManager.OnCloudDataReceivedAction += instance.OnCloudDataReceivedAction;
             if (!instance.initSucceeded)
             {
                 ISN_Singleton<iCloudManager>.Instance.init();
